@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Input;
 using System.Xml.Serialization;
 using SpriteSheetRuntime;
 
-using AvatarCustomAnimation;
 
 public class cAvatar : cMovable3D
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Avatar;
 
 public class cFantasma2D : cAnimation2D {
     public enum cHoldingMode { noHold, holdStaticSizeUp, holdToOriginSizeDown, holdToSateliteMantainSize, holdedInMachine }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AvatarCustomAnimation;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -123,11 +122,6 @@ public partial class cLogicaPNG
     List<cItem2D> itemList = new List<cItem2D>();
 
     #region nivelesDificultad
-    /// <summary>
-    /// The explicit values 0 to 5 let a difficulty be stored or compared as an int. Changing them
-    /// would change the meaning of any stored number.
-    /// </summary>
-    public enum cNivelesDificultad { d_muyFacil = 0, d_facil = 1, d_medio = 2, d_dificil = 3, d_muyDificil = 4, d_endless = 5 }
     cNivelesDificultad nivelDificultadActual = cNivelesDificultad.d_muyFacil;
     #endregion
     #endregion

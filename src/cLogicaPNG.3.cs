@@ -5,14 +5,11 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using System;
 using System.Linq;
 
 using SpriteSheetRuntime;
 
-using AvatarCustomAnimation;
 
 public partial class cLogicaPNG
 {

@@ -1,9 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
-using cGeneral2D;
 using SpriteSheetRuntime;
 using Microsoft.Xna.Framework.Graphics;
-using AvatarCustomAnimation;
 
 
 

@@ -474,7 +474,7 @@ public partial class cLogicaPNG
 
         // Reads the level definition at the current level index. This index must be valid here,
         // unlike the bounds-checked read in SetHudFading.
-        if (listaDefinicionNivelesActual[nivelJuego].defNivel.horaDelDia == (int)cConstanteGlobalGhostAndZombies.cHoraDelDia_Rueda.noche)
+        if (listaDefinicionNivelesActual[nivelJuego].defNivel.horaDelDia == cTerrain2D.DE_NOCHE)
         {
             playerHudList.ActivarCapaNocturna();
         }
@@ -768,7 +768,7 @@ public partial class cLogicaPNG
         escalaPlayers =            new Vector2(300, 300);        
 
         //Crea los objetos de los jugadores
-        PlayerList = new cPlayer(dBase, dMainNode, manejadorOnomatopeyas, manejadorNubesToxicas, cMechanic.cProfesion.POLTERGUY, "Otras/planoNormal", "ash", terreno.PosicionPortalPersonaje + new Vector2(0,-50), escalaPlayers);
+        PlayerList = new cPlayer(dBase, dMainNode, manejadorOnomatopeyas, manejadorNubesToxicas, 0, "Otras/planoNormal", "ash", terreno.PosicionPortalPersonaje + new Vector2(0,-50), escalaPlayers);
         PlayerList.ActiveChar = false;
         System.Console.WriteLine("-> OK");
     }    

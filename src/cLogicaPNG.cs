@@ -48,34 +48,12 @@ public partial class cLogicaPNG {
     float tiempoLogosEnPantalla;
     bool mostrarLogosJuego;
     bool quitarFondosLogosDeMemoria;
-    enum cEstadosLogosJuego {
-        mostrandoLogo1,
-        oscureciendoHacia1,
-        mostrandoLogo2,
-        oscureciendoHacia2,
-        pidiendoStart,
-        mostrandoHistoria1,
-        mostrandoHistoria2,
-        mostrandoHistoria3,
-        mostrandoHistoria4,
-        mostrandoHistoria5,
-        mostrandoHistoria6,
-        haciaMostrandoCargando,
-        mostrandoCargando,
-        terminando
-    }
     cEstadosLogosJuego estadosLogosJuego;
 
     // Manejador de ondas de energia del jefe final
     cManejadorOndasEnergia manejadorOndasEnergia;
 
     // Estado logico de todo el modulo
-    enum cLogicState {
-        loadingStage1,
-        loadingStage2,
-        toUpdating,
-        updating
-    }
     cLogicState logicState;
 
     cBase dBase;
@@ -185,14 +163,6 @@ public partial class cLogicaPNG {
     // Fondos del menu principal
     cFondo2D fondoLockedInDemo;
     cTimer temporizadorLockedInDemo;
-    enum cAccionMenuPrincipal {
-        jugar,
-        volverActivos,
-        irDificultad,
-        irVolverJugar,
-        irPurchase,
-        sePurchase
-    }
     cAccionMenuPrincipal accionMenuPrincipal;
 
     // Sonido para el menu
@@ -239,9 +209,9 @@ public partial class cLogicaPNG {
         }
 
         if (recolocarlosSiCorresponde) {
-            // Meteors only fall in red-flower demolition levels. In every other level type
+            // Meteors only fall in meteor levels. In every other level type
             // UpdateMeteoritos does nothing.
-            if (listaDefinicionNivelesActual[nivelJuego].defNivel.tipoNivel == (int)(cTipoNivel.DEMOLICION_FLORES_ROJAS)) {
+            if (listaDefinicionNivelesActual[nivelJuego].defNivel.tipoNivel == cDefinicionNivel.cTipoNivel.Meteoritos) {
                 meteoritosActivados = true;
             }
             else {

@@ -47,7 +47,7 @@ public class cManejadorOndasEnergia
         }
     }
 
-    public void NuevaOndaEnergia(Vector2 pos, String textureName, bool activarConvulsion, bool activarIluminacion)
+    public void NuevaOndaEnergia(Vector2 pos, String textureName, bool activarConvulsion = true, bool activarIluminacion = true)
     {
         // A wave requested at the parking position is ignored completely, with no vibration and no
         // kill.

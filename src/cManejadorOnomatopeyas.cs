@@ -101,7 +101,7 @@ public class cManejadorOnomatopeyas
 			return new Vector2(0,-tam);
 	}
 	
-	public void NuevaOnomatopeya(Vector2 pos, string textureName, cSonido sonidoType, int probabilidad, float tiempoMantenimiento)
+	public void NuevaOnomatopeya(Vector2 pos, string textureName, cSonido sonidoType, int probabilidad, float tiempoMantenimiento = 0f)
 	{
 		// The POSICIONATOMARPORCULO2D position means no hit. It gives no word, no sound and no
 		// vibration.

@@ -1,4 +1,3 @@
-using AvatarCustomAnimation;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -875,7 +874,7 @@ public class cPlayer : cAnimation2D
 
                 if (gestionarDisparoAspiradora && aspirador.NewDisparo(this, target, ultimaDireccionPersonaje, offsetAspirador, force))
                 {
-                    if (Aspirador.TipoRayo == cAspirador.cTipoRayo.rayoNormal || Aspirador.TipoRayo == cAspirador.cTipoRayo.rayoVerde || Aspirador.TipoRayo == cAspirador.cTipoRayo.rayoRojo)
+                    if (Aspirador.TipoRayo == cAspirador.cTipoRayo.rayoAzul || Aspirador.TipoRayo == cAspirador.cTipoRayo.rayoVerde || Aspirador.TipoRayo == cAspirador.cTipoRayo.rayoRojo)
                     {
                         if (target != null && target.Holdeable)
                         {

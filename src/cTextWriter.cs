@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Content;
 
 /// <summary>
@@ -102,7 +101,7 @@ public class cTextWriter
     protected void LoadContent(string size)
     {
         dBase.Game.Content = new Microsoft.Xna.Framework.Content.ContentManager(dBase.Game.Services);
-        dBase.Game.GraphicsDevice.DeviceReset += new EventHandler(this.GraphicsDevice_DeviceReset);
+        dBase.Game.GraphicsDevice.DeviceReset += new EventHandler<EventArgs>(this.GraphicsDevice_DeviceReset);
         this.GraphicsDevice_DeviceReset(null, null);
         // The font asset is "Content/Font" followed by the cSize value, for example
         // "Content/Font24".

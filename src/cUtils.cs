@@ -56,7 +56,7 @@ public class cUtils
         int widthTex     = spriteSheet.SourceRectangle(textureName).Width;
         int heightTex    = spriteSheet.SourceRectangle(textureName).Height;
         Texture2D result = new Texture2D(dBase.GraphicsDevice, 
-                                            widthTex, heightTex, spriteSheet.Texture.LevelCount, TextureUsage.AutoGenerateMipMap, spriteSheet.Texture.Format);
+                                            widthTex, heightTex, false, spriteSheet.Texture.Format);
         Color[] data     = new Color[widthTex * heightTex];
 
 #if XBOX || WINDOWS_PHONE
@@ -74,8 +74,7 @@ public class cUtils
             new Rectangle(0, 0, widthTex, heightTex), 
             data, 
             0, 
-            data.Length,
-            SetDataOptions.None);
+            data.Length);
         
         return result;
     }

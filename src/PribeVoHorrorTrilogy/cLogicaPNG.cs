@@ -2,24 +2,13 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 
 
-namespace PribeVoHorrorTrilogy
-{
     //-------------------------------------------
     public partial class cLogicaPNG
     {
-        //----------------------------------------
-        public enum cAccionMenuPrincipal
-        {
-            jugar, haciaJugar, pausado, enAyuda
-            , gameOver, finalHistoria, iniciar, haciaIniciar, enHighscores
-            , salir, survivor
-        };
-
         //----------------------------------------
         private void UpdateMenuPrincipal()
         {
@@ -738,4 +727,3 @@ namespace PribeVoHorrorTrilogy
             fondoEresUnGuest.Fading = 0;
         }
     }
-}

@@ -39,7 +39,7 @@ namespace SOLDEVIO
         protected float maxLifetime;
         protected float minScale;
         protected float maxScale;
-        protected SpriteBlendMode spriteBlendMode;
+        protected BlendState spriteBlendMode;
 
         public int FreeParticleCount
         {

@@ -304,7 +304,7 @@ namespace SOLDEVIO
         /// </summary>
         public void CleanBufferAndPrepare() //borra el buffer de imagen
         {
-            dBase.GraphicsDevice.Clear(Microsoft.Xna.Framework.Graphics.Color.Black);
+            dBase.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
         }
 
         /// <summary>

@@ -13,6 +13,18 @@ namespace SOLDEVIO
     /// </summary>
     public class cBase
     {
+        #region Enumeraciones
+        /// <summary>
+        /// Camera (viewport) indexes for ViewIndex.
+        /// </summary>
+        public enum tView { normalView1 = 0 }
+
+        /// <summary>
+        /// Content manager indexes: 0 is the main one, 1 the terrain's per-level one.
+        /// </summary>
+        public enum cContentManagersIndex { Juego = 0, ExplicacionesNivel = 3 }
+        #endregion
+
         #region Creador
         Game dGame;
 
@@ -84,8 +96,8 @@ namespace SOLDEVIO
             dGame.Window.Title = "SOLDEVIO!";
             dGraphicsDeviceManager = new GraphicsDeviceManager(game);
 
-            // Devices below pixel shader 2.0 are rejected at startup.
-            GraphicsDeviceManager.MinimumPixelShaderProfile = ShaderProfile.PS_2_0;
+            // Devices without the HiDef profile are rejected at startup.
+            GraphicsDeviceManager.GraphicsProfile = GraphicsProfile.HiDef;
 
             manualAspectRatioActive = false;
             // 1.33 is neither of the two exact ratios that F6 switches between, so the first F6
@@ -149,7 +161,7 @@ namespace SOLDEVIO
             dManager2D = new SceneManager2D(this);
             dSoundManager = new SoundManager();
 
-            dGraphicsDeviceManager.GraphicsDevice.RenderState.DepthBufferEnable = false; // los 2d se dibujan primero y no deben quedar recortados en z
+            dGraphicsDeviceManager.GraphicsDevice.DepthStencilState = DepthStencilState.None; // los 2d se dibujan primero y no deben quedar recortados en z
 
             // With vsync on, an Update usually covers one refresh. At 60 Hz that is about 16 ms,
             // which is the value FSpeed then holds.

@@ -1,9 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
-namespace SOLDEVIO
-{
-    public partial class cLogicaSOLDEVIO
+    public partial class cLogicaPNG
     {
         /// <summary>
         /// Load stages in the order they are visited: loadLogos, showLogos, loadingStage1,
@@ -52,7 +50,8 @@ namespace SOLDEVIO
             survivor,
             salir,
             gameOver,
-            finalHistoria
+            finalHistoria,
+            jugando = jugar // la logica de niveles lee jugando: es el mismo estado que el menu fija como jugar
         }
 
         private enum cEstadosLogosJuego
@@ -416,4 +415,3 @@ namespace SOLDEVIO
             }
         }
     }
-}
