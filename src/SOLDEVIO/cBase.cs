@@ -178,7 +178,7 @@ namespace SOLDEVIO
 
             // The preferred sizes and the full-screen flag only take effect when ApplyChanges
             // runs, so they must be set before it.
-            dGraphicsDeviceManager.IsFullScreen = true;
+            dGraphicsDeviceManager.IsFullScreen = false; // en el PC, una ventana de 1280x720
             dGraphicsDeviceManager.PreferredBackBufferWidth = resolucionX;
             dGraphicsDeviceManager.PreferredBackBufferHeight = resolucionY;
             dGraphicsDeviceManager.ApplyChanges();

@@ -53,8 +53,11 @@ public class cJuegoDePrueba : cJuego
         return condicion();
     }
 
-    /// <summary>Holds the buttons (and the left stick) for some frames, then lets go.</summary>
-    public void Pulsar(Buttons botones, int frames = 2, Vector2 stick = default(Vector2))
+    /// <summary>
+    /// Holds the buttons (and the left stick) for some frames, then lets go. The menus read the pad
+    /// once every 0.25 s, so the default hold is 16 frames.
+    /// </summary>
+    public void Pulsar(Buttons botones, int frames = 16, Vector2 stick = default(Vector2))
     {
         PadDePrueba.EstadoDePrueba = new GamePadState(new GamePadThumbSticks(stick, Vector2.Zero), new GamePadTriggers(0, 0),
             new GamePadButtons(botones),
@@ -118,6 +121,24 @@ public class cJuegoDePrueba : cJuego
         EsperarHistoria("mostrandoHistoria1", "fondoPedirStart");
         Pulsar(Buttons.B);
         EsperarMenu();
+    }
+
+    /// <summary>
+    /// From the main menu into play: down to survivor when asked, A, B on the level card once it
+    /// is fully shown, then waits for play.
+    /// </summary>
+    public void HastaJuego(bool survivor)
+    {
+        if (survivor)
+        {
+            Pulsar(Buttons.DPadDown);
+        }
+        Pulsar(Buttons.A);
+        if (!PasoHasta(() => EstadoLogico == "levelTransition" && Logica<cBasic2DObject>("fondoExplicacionNivel").Fading >= 1))
+            throw new Exception("no level card: " + EstadoLogico + " " + EstadoMenu);
+        Pulsar(Buttons.B, 2);
+        if (!PasoHasta(() => EstadoLogico == "updating" && EstadoMenu == "jugar"))
+            throw new Exception("no play: " + EstadoLogico + " " + EstadoMenu);
     }
 
     public void EsperarMenu()
