@@ -368,7 +368,7 @@ public partial class cLogicaPNG
                     // In story mode, levels 0 to 6 take no life on failure and can be retried
                     // without limit. Lives are only spent from level 7 on, or in any mode other
                     // than story mode.
-                    if ((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode))
+                    if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
 
                         PlayerList.NumeroVidasPlayers--;
@@ -506,7 +506,7 @@ public partial class cLogicaPNG
                 {
                     todosLosPlayerActivosSinVidas = true;
 
-                    if ((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode))
+                    if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
                         PlayerList.NumeroVidasPlayers -= 1;
                     }
@@ -634,7 +634,7 @@ public partial class cLogicaPNG
                 {
                     todosLosPlayerActivosSinVidas = true;
 
-                    if ((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode))
+                    if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
                         PlayerList.NumeroVidasPlayers -= 1;
                     }
@@ -763,7 +763,7 @@ public partial class cLogicaPNG
                     todosLosPlayerActivosSinVidas = true;
 
 
-                    if ((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode))
+                    if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
                         PlayerList.NumeroVidasPlayers -= 1;
                     }
@@ -894,7 +894,7 @@ public partial class cLogicaPNG
                 {
                     todosLosPlayerActivosSinVidas = true;
 
-                    if ((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode))
+                    if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
                         PlayerList.NumeroVidasPlayers -= 1;
                     }
@@ -1022,7 +1022,7 @@ public partial class cLogicaPNG
                 {
                     todosLosPlayerActivosSinVidas = true;
 
-                    if ((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode))
+                    if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
                         PlayerList.NumeroVidasPlayers -= 1;
                     }
@@ -1099,6 +1099,7 @@ public partial class cLogicaPNG
                     // The state changes only after the sound delay has reached zero, so the ending
                     // waits for that delay before starting.
                     accionMenuPrincipal = cAccionMenuPrincipal.finalHistoria;
+                    ResetearDatosParaVolverAPartida();
                 }
             }
         }

@@ -381,9 +381,6 @@ public partial class cLogicaPNG {
         if (dBase.Input.GetGamepadState(false).Buttons.B == ButtonState.Pressed && HayDatosParaVolverAPartida() && fondoPause.Fading <= 0 && fondoHighscores.Fading <= 0) {
             dBase.Input.PushTime();
             sonido_cambioSeleccion.Play();
-            // Called first because it sets lives from the current difficulty; the saved lives and
-            // difficulty then overwrite those values.
-            ResetearAntesDeJugar();
             nivelJuego = dBase.save_ultimoPuntoDeJuego;
             nivelDificultadActual = (cNivelesDificultad)dBase.save_ultimoNivelDeDificultad;
             // Mode 0 is story mode; any other saved mode resumes survivor mode.
@@ -391,6 +388,9 @@ public partial class cLogicaPNG {
                 listaDefinicionNivelesActual = listaDefinicionNivelesStoryMode;
             else
                 listaDefinicionNivelesActual = listaDefinicionNivelesSurvivor;
+            // Called once the saved level and list are back, so the level card shows that level;
+            // it sets lives from the saved difficulty and the saved lives then overwrite them.
+            ResetearAntesDeJugar();
             PlayerList.PuntosObtenidosEnJuego = dBase.save_ultimoPuntosAcumulados;
             PlayerList.NumeroVidasPlayers = dBase.save_ultimoNumeroVidasJugador;
 

@@ -355,9 +355,9 @@ using Microsoft.Xna.Framework.Input;
 
 
 
-                        // When the menu stops blocking, the first game goes through a full reset.
-                        // Later returns put the players back in the portal and resume the same
-                        // game.
+                        // When the menu stops blocking, every game goes through a full reset behind
+                        // the level card, so no frame of the previous game runs first. Later
+                        // returns also put the players back in the portal.
                         if (!GetBloquearPorMenuPrincipal())
                         {
                             if (firstTimeInGame)
@@ -369,7 +369,8 @@ using Microsoft.Xna.Framework.Input;
                             else
                             {
                                 PlayerList.PutInPortal();
-                                logicState = cLogicState.updating;
+                                ordenarResetearTodo = true;
+                                logicState = cLogicState.levelTransition;
                             }
                         }
                         break;

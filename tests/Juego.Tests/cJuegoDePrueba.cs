@@ -54,8 +54,8 @@ public class cJuegoDePrueba : cJuego
     }
 
     /// <summary>
-    /// Holds the buttons (and the left stick) for some frames, then lets go. The menus read the pad
-    /// once every 0.25 s, so the default hold is 16 frames.
+    /// Holds the buttons (and the left stick) for some frames, or until a menu takes the press, then
+    /// lets go. The menus read the pad once every 0.25 s, so the default hold is 16 frames.
     /// </summary>
     public void Pulsar(Buttons botones, int frames = 16, Vector2 stick = default(Vector2))
     {
@@ -63,7 +63,16 @@ public class cJuegoDePrueba : cJuego
             new GamePadButtons(botones),
             new GamePadDPad(Estado(botones, Buttons.DPadUp), Estado(botones, Buttons.DPadDown),
                             Estado(botones, Buttons.DPadLeft), Estado(botones, Buttons.DPadRight)));
-        Paso(frames);
+        for (int i = 0; i < frames; i++)
+        {
+            Paso();
+            // An accepted menu press locks the menu read (it comes back empty): let go then, so
+            // the same press does not fire again in the next state.
+            if (!dBase.Input.GetGamepadState(false).IsConnected)
+            {
+                break;
+            }
+        }
         PadDePrueba.EstadoDePrueba = null;
         Paso(20); // the menu read stays locked for a moment after an accepted press
     }
