@@ -1366,5 +1366,8 @@ public class cFantasma2D : cAnimation2D {
         } else {
             RQG = dBase.Basics.GetRQGInTerrain(position2D, terreno);
         }
+
+        // The ghost moves by its position2D field; its node is drawn where the move put it.
+        Position2D = position2D;
     }
 }
