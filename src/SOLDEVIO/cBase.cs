@@ -20,7 +20,8 @@ namespace SOLDEVIO
         public enum tView { normalView1 = 0 }
 
         /// <summary>
-        /// Content manager indexes: 0 is the main one, 1 the terrain's per-level one.
+        /// Content manager indexes: 0 is the main one, 3 the level explanations' (1 is the terrain's
+        /// per-level manager and 2 the intros', see cContentManagers).
         /// </summary>
         public enum cContentManagersIndex { Juego = 0, ExplicacionesNivel = 3 }
         #endregion
