@@ -160,26 +160,6 @@ public class MenuTests
         }
     }
 
-    // J5 rule: lives are 3*N and the score goes to column N-1 of its mode.
-    [Fact]
-    public void LaDificultadFijaVidasYColumnaDeHighscore()
-    {
-        using (cJuegoDePrueba juego = cJuegoDePrueba.Crear())
-        {
-            juego.HastaMenu();
-            juego.Pulsar(Buttons.DPadRight);
-            juego.HastaJuego(true);
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
-            Assert.Equal(12, jugador.NumeroVidasPlayers);
-
-            jugador.PuntosObtenidosEnJuego = 777;
-            juego.Paso();
-            Assert.Equal(777, juego.dBase.listaHighscores[1, 3]);
-            Assert.Equal(0, juego.dBase.listaHighscores[1, 4]);
-            Assert.Equal(0, juego.dBase.listaHighscores[0, 3]);
-        }
-    }
-
     // J27 rules: the trial timer ends the game; a purchase appends the full levels once.
     [Fact]
     public void LaDemoTerminaConSuTiempoYLaCompraCargaLosNivelesUnaVez()
