@@ -43,6 +43,7 @@ public class cAnimation2D : cObject2D
         animationLimits = limits;
         // Z of the limits is the playback speed. X and Y are the first and last frame numbers.
         speed = animationLimits.Z;
+        actualAnimation = animationLimits.X;
         animationPlayOffset = 1;
         restartAtTheEnd = true;
 

@@ -40,6 +40,7 @@ public class cAnimationReal2D : cBasic2DObject
 		animationLimits = limits;
 		
 		speed = animationLimits.Z;
+		actualAnimation = animationLimits.X;
 		animationPlayOffset = 1;
 	}
 	

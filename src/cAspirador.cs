@@ -334,8 +334,8 @@ public class cAspirador
 
             actualOrigin = origin.Position2D + actOffset * dir;
             actualTarget = targetActualPosition;
-            // When out of range, both ends move to the off-screen parking position. The sprite
-            // midpoint still uses targetActualPosition, though.
+            // When out of range, both ends move to the off-screen parking position, and the sprite
+            // midpoint with them.
             if (distanciaEntreTargetYObjetivo > distanciaMaximaRayo)
             {
                 enemigoEnDistanciaCorrecta = false;
@@ -346,7 +346,7 @@ public class cAspirador
             fondoRayo.Node.LookAtActive = true;
             fondoRayo.Node.LookAt = origin.WorldPosition;
 
-            fondoRayo.Position2D = (targetActualPosition + actualOrigin) / 2.0f;
+            fondoRayo.Position2D = (actualTarget + actualOrigin) / 2.0f;
             fondoRayo.Scale2D = multiplicadorEscalaRayo * new Vector2(escalaMaximaRayo, escalaMaximaRayo);
             // An RQG 10 below the origin's sets the beam's layer relative to the shooter;
             // UpdateRQGEnBaseAPlayer sets it again later.

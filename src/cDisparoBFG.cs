@@ -158,7 +158,6 @@ public class cDisparoBFG
 			{
 				listaDisparos[a].Position2D += listaVelocidades[a]*listaDirecciones[a];
 				listaDisparos[a].Play();
-				listaDisparos[a].Update();
 				
 				//Lanzamos onda
 				if(listaTemporizadoresVida[a].GetZero())

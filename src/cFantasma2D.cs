@@ -894,11 +894,11 @@ public class cFantasma2D : cAnimation2D {
         switch (holdingMode) {
             case cHoldingMode.noHold:
                 // Unheld ghosts ease back to their type's original size at FSpeed/20 per frame, a
-                // quarter of the rate used while held (FSpeed/5).
+                // quarter of the rate used while held (FSpeed/5), and stop exactly on it.
                 if (escalaActual.X < originalScale.X) {
-                    escalaActual += new Vector2(1.0f, 1.0f) * dBase.FSpeed / 20.0f;
+                    escalaActual = Vector2.Min(escalaActual + new Vector2(1.0f, 1.0f) * dBase.FSpeed / 20.0f, new Vector2(originalScale.X, originalScale.Y));
                 } else if (escalaActual.X > originalScale.X) {
-                    escalaActual -= new Vector2(1.0f, 1.0f) * dBase.FSpeed / 20.0f;
+                    escalaActual = Vector2.Max(escalaActual - new Vector2(1.0f, 1.0f) * dBase.FSpeed / 20.0f, new Vector2(originalScale.X, originalScale.Y));
                 }
                 ActualizarTipoFantasma(objetoTarget);
                 // Dying ghosts stop following the spline, except those blown up, which keep

@@ -40,7 +40,7 @@ public class cGenericMovable
     protected bool visible;
 
     //numero de movables que se han ido creando
-    protected int movableNumber; 
+    protected static int movableNumber; 
 
     // datos básicos del movable: nombre, posición, rotacion, escala
     protected string name; 
@@ -102,11 +102,8 @@ public class cGenericMovable
     public cGenericMovable(cBase baseVariable, int RQG, string movName)
     {
         dBase = baseVariable;
-        // movableNumber is an instance field and is read before it is ever incremented, so every
-        // name ends in "_0".
+        // movableNumber counts every movable created, so each name gets its own suffix.
         name = movName + "_" + movableNumber.ToString();
-        // The increment changes only this instance's own counter, so it never reaches the next
-        // object created.
         movableNumber++;
 
         // inicializar los valores de la clase
@@ -377,32 +374,31 @@ public class cGenericMovable
             float caracolPI = 6.2831855f;
 
             rotation = value;
-            // Wrapping is a jump, not a modulo. Any negative angle becomes exactly 2π, and
-            // anything past 2π becomes 0, so the overshoot is lost. Example: -0.1 becomes 6.283,
-            // not 6.183.
+            // Wrapping keeps the overshoot: a negative angle gains 2π and anything past 2π loses
+            // it. Example: -0.1 becomes 6.183.
             if (rotation.X < 0)
             {
-                rotation.X = caracolPI;
+                rotation.X += caracolPI;
             }
             if (rotation.Y < 0)
             {
-                rotation.Y = caracolPI;
+                rotation.Y += caracolPI;
             }
             if (rotation.Z < 0)
             {
-                rotation.Z = caracolPI;
+                rotation.Z += caracolPI;
             }
             if (rotation.X > caracolPI)
             {
-                rotation.X = 0;
+                rotation.X -= caracolPI;
             }
             if (rotation.Y > caracolPI)
             {
-                rotation.Y = 0;
+                rotation.Y -= caracolPI;
             }
             if (rotation.Z > caracolPI)
             {
-                rotation.Z = 0;
+                rotation.Z -= caracolPI;
             }
 
             updateNeeded = true;
@@ -415,8 +411,7 @@ public class cGenericMovable
 
     public virtual void Rotate(Vector3 rotationFactor)
     {
-        // Goes through the wrapping setter, so large steps snap to 0 or 2π instead of
-        // accumulating.
+        // Goes through the wrapping setter, so the angle stays between 0 and 2π.
         Rotation += rotationFactor;
     }
 

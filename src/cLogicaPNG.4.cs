@@ -448,6 +448,8 @@ public partial class cLogicaPNG {
 
         LoadTextureInDictionary(dSpriteSheet, "marcaExplosion_3", new animLimits2D(-1, -1),
                                     0, 0);
+
+        dSpriteSheet.Texture.Dispose();
         
 
         // Onomatopeyas
@@ -625,7 +627,6 @@ public partial class cLogicaPNG {
                 if (jumpCounter > frameJump) {
                     jumpCounter = 0;
                 }
-                jumpCounter = 0;
             }
         }
     }

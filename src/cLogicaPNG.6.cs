@@ -115,10 +115,6 @@ public partial class cLogicaPNG {
                             if (distanciaAFantasma < distanciaMinima && dBase.Basics.EstaEnConoDeDeteccion(PlayerList.Position2D, fantasmaList[i].Position2D, PlayerList.UltimaDireccionPersonaje, PlayerList.Aspirador.DistanciaMaximaRayo)) {
                                 distanciaMinima = Math.Abs(Vector2.Distance(PlayerList.Position2D, fantasmaList[i].Position2D));
                                 movableTargetEscogido = i;
-                                // The loop ends at the first ghost that passes, so this takes the
-                                // first valid ghost in list order inside the cone, not the nearest
-                                // one overall.
-                                i=999999;
                             }
                         }
                     }

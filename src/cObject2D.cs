@@ -76,10 +76,10 @@ public class cObject2D : cObject
     {
         set
         {
-            // 2D writes always put Z at 1, while the constructor places the node at Z = 0. The base
-            // field follows, so a ghost that moves by it starts from where it was put.
+            // 2D writes keep the depth in Z. The base field follows, so a ghost that moves by it
+            // starts from where it was put.
             position2D = value;
-            Position = new Vector3(value.X, value.Y, 1);
+            Position = new Vector3(value.X, value.Y, Position.Z);
         }
         get
         {

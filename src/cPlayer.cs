@@ -513,9 +513,9 @@ public class cPlayer : cAnimation2D
                 }
                 else
                 {
-                    // When input is zero this is the zero vector, and ActivarRebote normalizes it
-                    // to NaN.
-                    direccionReboteActual = direccionPersonaje;
+                    // The last direction that was not zero, so a player standing still (no input)
+                    // bounces back the way he came in.
+                    direccionReboteActual = ultimaDireccionPersonaje;
                 }
                     // ActivarRebote moves the player back to PosicionAnterior, so the step that
                     // entered the wall is undone. Returning skips nothing else here.
@@ -821,7 +821,7 @@ public class cPlayer : cAnimation2D
         // With the avatar enabled on a diagonal and Y not held, it becomes 0, or -100 when facing
         // down.
         offsetAspirador = new Vector2(100, 100);
-        if (!corre || !seMueve)
+        if (!corre || direccionPersonaje == Vector2.Zero)
         {
             offsetAspirador = new Vector2(40, 40);
         }
@@ -1051,7 +1051,7 @@ public class cPlayer : cAnimation2D
                 }
                 else
                 {
-                    sonido_protagonistaDolorido2.Play();
+                    sonido_protagonistaSiendoGolpeado_2.Play();
                 }
             }
             ultimoPorcentajeVida = PorcentajeVida;

@@ -209,7 +209,10 @@ public class cTerrain2D : cFondo2D
     {
         if (mascaraPosicionamientoArray[i, j].G == colorComp)
         {
-            posicionParaDecoElement = GetNewPosition(i, j, decoObjectList[actualElementIndex].Scale2D);
+            // The height is that of the size placed on this green level (PutDecoElements), not the
+            // slot's scale from an earlier Reset.
+            float alturaElemento = colorComp == 255 ? 660 : colorComp == 230 ? 360 : colorComp == 205 ? 130 : 90;
+            posicionParaDecoElement = GetNewPosition(i, j, new Vector2(alturaElemento, alturaElemento));
             // Random vertical jitter of up to 20 units, so the scan order does not leave visible
             // rows.
             posicionParaDecoElement.Y += dBase.Randomizer.GetRandomFloat(0, 20);

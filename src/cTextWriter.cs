@@ -73,6 +73,7 @@ public class cTextWriter
     int bbWidth;
     int bbHeight;
     SpriteFont spriteFont;
+    ContentManager content; // el suyo, para no quitarle al juego el que ya tiene cargado
     #endregion
 
     /// <summary>
@@ -95,22 +96,23 @@ public class cTextWriter
     }
 
     /// <summary>
-    /// Replaces the game's ContentManager and hooks DeviceReset on every construction. The handler
-    /// is also called once by hand so the back-buffer size is known right away.
+    /// Loads the font through a ContentManager of its own and hooks DeviceReset on every
+    /// construction. The handler is also called once by hand so the back-buffer size is known
+    /// right away.
     /// </summary>
     protected void LoadContent(string size)
     {
-        dBase.Game.Content = new Microsoft.Xna.Framework.Content.ContentManager(dBase.Game.Services);
+        content = new Microsoft.Xna.Framework.Content.ContentManager(dBase.Game.Services);
         dBase.Game.GraphicsDevice.DeviceReset += new EventHandler<EventArgs>(this.GraphicsDevice_DeviceReset);
         this.GraphicsDevice_DeviceReset(null, null);
         // The font asset is "Content/Font" followed by the cSize value, for example
         // "Content/Font24".
-        spriteFont = dBase.Game.Content.Load<SpriteFont>("Content/Font" + size);
+        spriteFont = content.Load<SpriteFont>("Content/Font" + size);
     }
 
     protected void UnloadContent()
     {
-        dBase.Game.Content.Unload();
+        content.Unload();
     }
 
     public string Text
@@ -126,8 +128,8 @@ public class cTextWriter
         // them.
         if (fading > 0)
         {
-            color1 = new Color(color1.R, color1.G, color1.B, fading);
-            color2 = new Color(color2.R, color2.G, color2.B, fading);
+            color1 = new Color(color1, fading);
+            color2 = new Color(color2, fading);
 
             PresentationParameters pp = dBase.Game.GraphicsDevice.PresentationParameters;
             // Position uses a 1024x768 reference with Y pointing up. On a 1280x720 buffer, (100,

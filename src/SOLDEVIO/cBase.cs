@@ -62,6 +62,7 @@ namespace SOLDEVIO
 
         private bool manualAspectRatioActive;
         private float manualAspectRatioValue;
+        private bool teclaF6PulsadaAntes; // F6 en el update anterior, para cambiar una vez por pulsacion
 
         string texturePrefix;
         string meshPrefix;
@@ -443,9 +444,8 @@ namespace SOLDEVIO
             Debug_Text.Texto = "";
             Highscore_Text.Texto = "";
 
-            // Milliseconds is the millisecond component of the TimeSpan (0 to 999), not the total.
-            // A 16.7 ms frame gives 16, and a 1.2 s frame gives 200.
-            framespeed = gameTime.ElapsedGameTime.Milliseconds;
+            // Whole milliseconds of the frame: a 16.7 ms frame gives 16, and a 1.2 s frame gives 1200.
+            framespeed = (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             // While locked, input, the scene managers and sound stop updating, but the avatars
             // below still update.
@@ -464,12 +464,11 @@ namespace SOLDEVIO
                     KeyboardState kb;
                     kb = Microsoft.Xna.Framework.Input.Keyboard.GetState();
 
-                    if (kb.IsKeyDown(Keys.F6))
+                    if (kb.IsKeyDown(Keys.F6) && !teclaF6PulsadaAntes)
                     {
                         // This exact float comparison holds because both values are only ever
                         // assigned from these same expressions. The ratio cycles 16/9 (about
-                        // 1.778), 4/3, 16/9, and so on, switching on every update that sees F6
-                        // held.
+                        // 1.778), 4/3, 16/9, and so on, switching once for each press of F6.
                         if (ManualAspectRatioValue == (16f / 9f))
                         {
                             ManualAspectRatioValue = 4f / 3f;
@@ -479,6 +478,7 @@ namespace SOLDEVIO
                             ManualAspectRatioValue = 16f / 9f;
                         }
                     }
+                    teclaF6PulsadaAntes = kb.IsKeyDown(Keys.F6);
                 }
 
                 if (Keyboard.GetState().IsKeyDown(Keys.Escape))

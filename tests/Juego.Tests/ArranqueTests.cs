@@ -13,6 +13,17 @@ public class ArranqueTests
             Assert.NotEqual("loadLogos", juego.EstadoLogico);
             Assert.False(juego.SalidaPedida);
 
+            // F6 switches the aspect ratio once for each press, however long it is held.
+            Assert.Equal(16f / 9f, juego.dBase.ManualAspectRatioValue);
+            juego.MantenerTeclas(Keys.F6);
+            juego.Paso(9);
+            Assert.Equal(4f / 3f, juego.dBase.ManualAspectRatioValue);
+            juego.MantenerTeclas();
+            juego.Paso();
+            juego.MantenerTeclas(Keys.F6);
+            juego.Paso(4);
+            Assert.Equal(16f / 9f, juego.dBase.ManualAspectRatioValue);
+
             juego.MantenerTeclas(Keys.Escape);
             juego.Paso();
             Assert.True(juego.SalidaPedida);

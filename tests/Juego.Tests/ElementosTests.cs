@@ -78,6 +78,36 @@ public class ElementosTests
         }
     }
 
+    // J13: the ray takes the nearest ghost in its cone, not the first in the list; let go, a swollen
+    // ghost shrinks back to exactly its own size, so it can bite again.
+    [Fact]
+    public void ElRayoTomaAlMasCercanoYAlSoltarloVuelveASuTamano()
+    {
+        using (cJuegoDePrueba juego = Jugar(h => h[0] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(2, 0, 0, 0, 0, 0, 0))))
+        {
+            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            List<cFantasma2D> azules = juego.Logica<List<cFantasma2D>>("fantasmaList");
+            juego.Pulsar(0, 2, new Vector2(0, -0.5f));
+            Vector2 lugar = azules[1].Position2D + new Vector2(0, 150);
+            foreach (cFantasma2D azul in azules.GetRange(0, 2))
+            {
+                Campo<cTimer>(azul, "temporizadorBloqueoPorOtroMotivo").ActualTime = 10; // held in place, as after a melee hit
+            }
+            Mantener(Buttons.X);
+            for (int i = 0; i < 4; i++)
+            {
+                jugador.Position2D = lugar;
+                azules[0].Position2D = lugar + new Vector2(0, -400);
+                azules[1].Position2D = lugar + new Vector2(0, -150);
+                juego.Paso();
+                Assert.Same(azules[1], jugador.MovableTargetUltimo);
+            }
+            Assert.True(Campo<Vector2>(azules[1], "escalaActual").X > 180);
+            PadDePrueba.EstadoDePrueba = null;
+            Assert.True(juego.PasoHasta(() => Campo<Vector2>(azules[1], "escalaActual") == new Vector2(180, 180), 300));
+        }
+    }
+
     // J15: three kills inside one half-second reading add the combo bonus and show "combo".
     [Fact]
     public void TresMuertesEnMedioSegundoDanElCombo()
