@@ -108,6 +108,25 @@ public class ElementosTests
         }
     }
 
+    // J12: a player who walked onto the ghost machine and stands still there bounces back the way he came.
+    [Fact]
+    public void QuietoSobreLaMaquinaReboteHaciaDondeVino()
+    {
+        using (cJuegoDePrueba juego = Jugar(h => h[0] = new cDefinicionNivel(cDefinicionNivel.cTipoDefinicionNivel.def_storyMode,
+            new cDefNivel(cDefinicionNivel.cTipoNivel.Normal, 0, 0, cTerrain2D.DE_DIA, 0, 1, 1000, 0), new cDefElementos(0, 0, 0, 0, 0, 1),
+            new cDefFantasmas(0, 0, 0, 0, 0, 1, 0), new cDefItems(0, 0, 0, 0, 0, 0, 0))))
+        {
+            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cTerrain2D terreno = juego.Logica<cTerrain2D>("terreno");
+            juego.Pulsar(0, 2, new Vector2(0, 0.5f));
+            Vector2 centro = Campo<cAnimation2D>(terreno, "ghostMachineContenedor").Position2D;
+            jugador.Position2D = centro;
+            Assert.True(juego.PasoHasta(() => !terreno.IsInGhostMachineBase(jugador.Position2D), 600));
+            Assert.Equal(centro.X, jugador.Position2D.X);
+            Assert.True(jugador.Position2D.Y < centro.Y);
+        }
+    }
+
     // J15: three kills inside one half-second reading add the combo bonus and show "combo".
     [Fact]
     public void TresMuertesEnMedioSegundoDanElCombo()
