@@ -8,10 +8,10 @@ using PadDePrueba = juego::Microsoft.Xna.Framework.Input.GamePad;
 
 public class ElementosTests
 {
-    static cDefinicionNivel Nivel(int tipo, int hora, cDefFantasmas fantasmas, cDefItems items = null)
+    static cDefinicionNivel Nivel(int tipo, int hora, cDefFantasmas fantasmas, cDefItems items = null, cDefElementos elementos = null)
     {
         return new cDefinicionNivel(cDefinicionNivel.cTipoDefinicionNivel.def_storyMode,
-            new cDefNivel(tipo, 0, 0, hora, 0, 1, 1000, 0), new cDefElementos(0, 0, 0, 0, 0, 0),
+            new cDefNivel(tipo, 0, 0, hora, 0, 1, 1000, 0), elementos ?? new cDefElementos(0, 0, 0, 0, 0, 0),
             fantasmas, items ?? new cDefItems(0, 0, 0, 0, 0, 0, 0));
     }
 
@@ -112,9 +112,8 @@ public class ElementosTests
     [Fact]
     public void QuietoSobreLaMaquinaReboteHaciaDondeVino()
     {
-        using (cJuegoDePrueba juego = Jugar(h => h[0] = new cDefinicionNivel(cDefinicionNivel.cTipoDefinicionNivel.def_storyMode,
-            new cDefNivel(cDefinicionNivel.cTipoNivel.Normal, 0, 0, cTerrain2D.DE_DIA, 0, 1, 1000, 0), new cDefElementos(0, 0, 0, 0, 0, 1),
-            new cDefFantasmas(0, 0, 0, 0, 0, 1, 0), new cDefItems(0, 0, 0, 0, 0, 0, 0))))
+        using (cJuegoDePrueba juego = Jugar(h => h[0] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(0, 0, 0, 0, 0, 1, 0),
+            elementos: new cDefElementos(0, 0, 0, 0, 0, 1))))
         {
             cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
             cTerrain2D terreno = juego.Logica<cTerrain2D>("terreno");
