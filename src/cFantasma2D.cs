@@ -59,7 +59,7 @@ public class cFantasma2D : cAnimation2D {
     const int NUM_SONIDOS_MURIENDO_ATACANDO = 3;
 
     Vector3 escalaNormal;
-    cPlayer PlayerList;
+    cPlayer jugador;
     cManejadorOndasEnergia manejadorOndasEnergia;
     cManejadorOnomatopeyas manejadorOnomatopeyas;
     cManejadorNubesToxicas manejadorNubesToxicas;
@@ -228,8 +228,8 @@ public class cFantasma2D : cAnimation2D {
     /// Starts disabled with a random spot along a fixed closed loop and staggered timers, so ghosts
     /// created together do not re-plan on the same frame.
     /// </summary>
-    public cFantasma2D(cBase baseVariable, SceneNode mainNode, cPlayer PlayerList, cManejadorOndasEnergia manejadorOndasEnergia, cManejadorOnomatopeyas manejadorOnomatopeyas, cManejadorNubesToxicas manejadorNubesToxicas, Vector2 sca, bool dictionary) : base(baseVariable, mainNode, "Otras/planoNormal", "FantasmaAzul_HaciaAbajo", new animLimits(0, 0, 0), cGenericMovable.POSICIONATOMARPORCULO2D, sca, 1, dictionary) {
-        this.PlayerList = PlayerList;
+    public cFantasma2D(cBase baseVariable, SceneNode mainNode, cPlayer jugador, cManejadorOndasEnergia manejadorOndasEnergia, cManejadorOnomatopeyas manejadorOnomatopeyas, cManejadorNubesToxicas manejadorNubesToxicas, Vector2 sca, bool dictionary) : base(baseVariable, mainNode, "Otras/planoNormal", "FantasmaAzul_HaciaAbajo", new animLimits(0, 0, 0), cGenericMovable.POSICIONATOMARPORCULO2D, sca, 1, dictionary) {
+        this.jugador = jugador;
         this.escalaNormal = new Vector3(sca.X, sca.Y, 1.0f);
         DictIndex = 2;
         this.manejadorOndasEnergia = manejadorOndasEnergia;
@@ -351,10 +351,10 @@ public class cFantasma2D : cAnimation2D {
                     manejadorOndasEnergia.NuevaOndaEnergia(position2D, "explosionNuclear");
                     explosionado = true;
                     bool esMuerteIndignaAzul = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaAzul = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 1;
+                    jugador.PuntosObtenidosEnJuego += 1;
                     if (esMuerteIndignaAzul) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "1_punto", cManejadorOnomatopeyas.cSonido.s_1Puntos, 100);
                     }
@@ -362,10 +362,10 @@ public class cFantasma2D : cAnimation2D {
                 case cTipoFantasma.rojo:
                     AnimationLimits = animacionMuriendoRojo;
                     bool esMuerteIndignaRojo = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaRojo = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 10;
+                    jugador.PuntosObtenidosEnJuego += 10;
                     if (esMuerteIndignaRojo) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "10_puntos", cManejadorOnomatopeyas.cSonido.s_10Puntos, 100);
                     }
@@ -376,10 +376,10 @@ public class cFantasma2D : cAnimation2D {
                     // animation play at full size.
                     Scale2D = new Vector2(originalScale.X, originalScale.Y);
                     bool esMuerteIndignaVerde = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaVerde = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 5;
+                    jugador.PuntosObtenidosEnJuego += 5;
                     if (esMuerteIndignaVerde) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "5_puntos", cManejadorOnomatopeyas.cSonido.s_5Puntos, 100);
                     }
@@ -389,10 +389,10 @@ public class cFantasma2D : cAnimation2D {
                     this.manejadorOndasEnergia.NuevaOndaEnergia(position2D, "explosionNuclear");
                     explosionado = true;
                     bool esMuerteIndignaKamikaze = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaKamikaze = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 20;
+                    jugador.PuntosObtenidosEnJuego += 20;
                     if (esMuerteIndignaKamikaze) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "20_puntos", cManejadorOnomatopeyas.cSonido.s_20Puntos, 100);
                     }
@@ -402,10 +402,10 @@ public class cFantasma2D : cAnimation2D {
                     this.manejadorOndasEnergia.NuevaOndaEnergia(position2D, "explosionNuclear", false);
                     explosionado = true;
                     bool esMuerteIndignaGordo = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaGordo = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 25;
+                    jugador.PuntosObtenidosEnJuego += 25;
                     if (esMuerteIndignaGordo) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "25_puntos", cManejadorOnomatopeyas.cSonido.s_25Puntos, 100);
                     }
@@ -414,10 +414,10 @@ public class cFantasma2D : cAnimation2D {
                     AnimationLimits = animacionMuriendoToxico;
                     this.manejadorNubesToxicas.NuevaNubeToxica(this.Position2D);
                     bool esMuerteIndignaToxico = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaToxico = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 15;
+                    jugador.PuntosObtenidosEnJuego += 15;
                     if (esMuerteIndignaToxico) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "15_puntos", cManejadorOnomatopeyas.cSonido.s_15Puntos, 100);
                     }
@@ -425,10 +425,10 @@ public class cFantasma2D : cAnimation2D {
                 case cTipoFantasma.zombie1:
                     AnimationLimits = animacionMuriendoZombie1;
                     bool esMuerteIndignaZombie1 = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaZombie1 = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 15;
+                    jugador.PuntosObtenidosEnJuego += 15;
                     if (esMuerteIndignaZombie1) {
                         // Zombies are drawn 1.5 times larger, so their points popup is raised 500
                         // units to appear above the sprite.
@@ -438,10 +438,10 @@ public class cFantasma2D : cAnimation2D {
                 case cTipoFantasma.zombie2:
                     AnimationLimits = animacionMuriendoZombie2;
                     bool esMuerteIndignaZombie2 = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaZombie2 = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 15;
+                    jugador.PuntosObtenidosEnJuego += 15;
                     if (esMuerteIndignaZombie2) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D + new Vector2(0.0f, 500.0f), "15_puntos", cManejadorOnomatopeyas.cSonido.s_15Puntos, 100);
                     }
@@ -449,10 +449,10 @@ public class cFantasma2D : cAnimation2D {
                 case cTipoFantasma.zombie3:
                     AnimationLimits = animacionMuriendoZombie3;
                     bool esMuerteIndignaZombie3 = false;
-                    if (!this.PlayerList.MuertoParaPuntuar()) {
+                    if (!this.jugador.MuertoParaPuntuar()) {
                         esMuerteIndignaZombie3 = true;
                     }
-                    PlayerList.PuntosObtenidosEnJuego += 15;
+                    jugador.PuntosObtenidosEnJuego += 15;
                     if (esMuerteIndignaZombie3) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D + new Vector2(0.0f, 500.0f), "15_puntos", cManejadorOnomatopeyas.cSonido.s_15Puntos, 100);
                     }

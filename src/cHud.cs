@@ -274,11 +274,11 @@ public class cHud
         }
     }
 
-    public void UpdateIA(cPlayer PlayerList, bool active, int puntosObtenidosEnJuego, cGenericMovable fondoRadar, cTerrain2D terreno, int numeroFantasmasVivos)
+    public void UpdateIA(cPlayer jugador, bool active, int puntosObtenidosEnJuego, cGenericMovable fondoRadar, cTerrain2D terreno, int numeroFantasmasVivos)
     {
         #region Actualizacion del texto en los marcadores
 
-        this.marcadorNumeroVidasPlayers.SetValue(PlayerList.NumeroVidasPlayers);
+        this.marcadorNumeroVidasPlayers.SetValue(jugador.NumeroVidasPlayers);
 
         // The shown score counts up by FSpeed per update until it reaches the real score, but
         // drops to it at once if the real score falls. With a shown 10, a real 12 and FSpeed 1, it
@@ -304,7 +304,7 @@ public class cHud
 
         // Fill width is the pila width times the percentage over 100; nothing here clamps the
         // percentage to the 0..100 range.
-        this.barraRayo_relleno.Scale2D = new Vector2(this.barraRayo_pila.Scale2D.X * PlayerList.Aspirador.CargaRayos / 100.0f, this.barraRayo_pila.Scale2D.Y);
+        this.barraRayo_relleno.Scale2D = new Vector2(this.barraRayo_pila.Scale2D.X * jugador.Aspirador.CargaRayos / 100.0f, this.barraRayo_pila.Scale2D.Y);
         // The fill is centred so its left edge meets the pila's left edge and it grows rightwards.
         // With a pila 120 wide centred at X 390 and a charge of 50, the fill is 60 wide and
         // centred at 390 - 60 + 30 = 360, so both left edges sit at 330.
@@ -312,13 +312,13 @@ public class cHud
 
         // The cast truncates the life percentage before scaling, so this fill moves only in
         // whole-percent steps.
-        this.barraVida_relleno.Scale2D = new Vector2(this.barraVida_pila.Scale2D.X * (int)PlayerList.PorcentajeVida / 100.0f, this.barraVida_pila.Scale2D.Y);
+        this.barraVida_relleno.Scale2D = new Vector2(this.barraVida_pila.Scale2D.X * (int)jugador.PorcentajeVida / 100.0f, this.barraVida_pila.Scale2D.Y);
         this.barraVida_relleno.Position2D = new Vector2(this.barraVida_pila.Position2D.X - this.barraVida_pila.Scale2D.X / 2.0f + this.barraVida_relleno.Scale2D.X / 2.0f, this.barraVida_pila.Position2D.Y);
 
-        this.barraResistencia_relleno.Scale2D = new Vector2(this.barraResistencia_pila.Scale2D.X * PlayerList.PorcentajeResistencia / 100.0f, this.barraResistencia_pila.Scale2D.Y);
+        this.barraResistencia_relleno.Scale2D = new Vector2(this.barraResistencia_pila.Scale2D.X * jugador.PorcentajeResistencia / 100.0f, this.barraResistencia_pila.Scale2D.Y);
         this.barraResistencia_relleno.Position2D = new Vector2(this.barraResistencia_pila.Position2D.X - this.barraResistencia_pila.Scale2D.X / 2.0f + this.barraResistencia_relleno.Scale2D.X / 2.0f, this.barraResistencia_pila.Position2D.Y);
 
-        switch (PlayerList.Aspirador.TipoRayo)
+        switch (jugador.Aspirador.TipoRayo)
         {
             case cAspirador.cTipoRayo.rayoAzul:
                 this.barraRayo_simbolo.TextureName = "guiRayo_azul";
@@ -357,8 +357,8 @@ public class cHud
             // Maps the player's world position onto the radar by dividing by the terrain scale per
             // component and multiplying by 200. A player at (500, 250) on a terrain scale of
             // (1000, 1000) lands (100, 50) from fondoRadar's position.
-            this.miniPlayer.Position2D = fondoRadar.Position2D + 200 * PlayerList.Position2D / terreno.Scale2D;
-            this.miniPlayer.DiffuseColor = PlayerList.DiffuseColor;
+            this.miniPlayer.Position2D = fondoRadar.Position2D + 200 * jugador.Position2D / terreno.Scale2D;
+            this.miniPlayer.DiffuseColor = jugador.DiffuseColor;
 
         }
         else

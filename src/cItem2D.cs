@@ -189,7 +189,7 @@ class cItem2D : cAnimation2D
         }
     }
 
-    public void SetearYGestionarTexturaActualEnHudParaPlayers(cHud playerHudList, List<cFantasma2D> fantasmaList, cTerrain2D terreno, cTimer temporizadorPartida, cPlayer player, cManejadorOnomatopeyas manejadorOnomatopeyas)
+    public void SetearYGestionarTexturaActualEnHudParaPlayers(cHud hudJugador, List<cFantasma2D> fantasmaList, cTerrain2D terreno, cTimer temporizadorPartida, cPlayer player, cManejadorOnomatopeyas manejadorOnomatopeyas)
     {
         //es capturado por un player
         if (apuntadorAPlayerActivador != null)
@@ -197,7 +197,7 @@ class cItem2D : cAnimation2D
             //activar el item y desactivarlo para el player
             BaseTextureName = GetTexturaRealItem();
 
-            playerHudList.SetTextureForItemCapturado(TextureName);
+            hudJugador.SetTextureForItemCapturado(TextureName);
 
             if (apuntadorAPlayerActivador.ActivarItem || EsUnItemAutomatico() || itemManchadorDePantalla)
             {
@@ -217,7 +217,7 @@ class cItem2D : cAnimation2D
 
                 // After use, the HUD slot is cleared and the item is unbound, so it cannot fire
                 // again.
-                playerHudList.SetTextureForItemCapturado("invisible");
+                hudJugador.SetTextureForItemCapturado("invisible");
                 apuntadorAPlayerActivador = null;
             }
         }
@@ -302,7 +302,7 @@ class cItem2D : cAnimation2D
         apuntadorAPlayerActivador.TextureName = "invisible";
     }
 
-    private void GestionarActivacion(cPlayer PlayerList, List<cFantasma2D> fantasmaList, cTerrain2D terreno, cHud playerHudList, cTimer temporizadorPartida)
+    private void GestionarActivacion(cPlayer jugador, List<cFantasma2D> fantasmaList, cTerrain2D terreno, cHud hudJugador, cTimer temporizadorPartida)
     {
         // Pickup needs: not used, not already held, the delay elapsed, the player within half the
         // item's X scale, and the HUD holding no other item.
@@ -310,9 +310,9 @@ class cItem2D : cAnimation2D
         {
             if (!Usado && temporizadorAntesDeSerUtil.GetZero())
             {
-                if (dBase.Basics.InRadius2D(PlayerList.Position2D, Position2D, Scale.X / 2) && !playerHudList.ItemCapturado)
+                if (dBase.Basics.InRadius2D(jugador.Position2D, Position2D, Scale.X / 2) && !hudJugador.ItemCapturado)
                 {
-                    apuntadorAPlayerActivador = PlayerList;
+                    apuntadorAPlayerActivador = jugador;
                     // Hides the item at once and plays the flash just above it in draw order.
                     Fading = 0;
                     animacionDestello.Play();
@@ -339,7 +339,7 @@ class cItem2D : cAnimation2D
     }
 
     //update
-    public void UpdateIA(cPlayer PlayerList, List<cFantasma2D> fantasmaList, cTerrain2D terreno, cHud playerHudList, cTimer temporizadorPartida, cManejadorOnomatopeyas manejadorOnomatopeyas)
+    public void UpdateIA(cPlayer jugador, List<cFantasma2D> fantasmaList, cTerrain2D terreno, cHud hudJugador, cTimer temporizadorPartida, cManejadorOnomatopeyas manejadorOnomatopeyas)
     {
         // Play is forced every frame, so the item's own animation never stays stopped.
         Play();
@@ -375,10 +375,10 @@ class cItem2D : cAnimation2D
 
 
         //gestion de activacion
-        GestionarActivacion(PlayerList, fantasmaList, terreno, playerHudList, temporizadorPartida);
+        GestionarActivacion(jugador, fantasmaList, terreno, hudJugador, temporizadorPartida);
 
         //gestion de texturas en el HUD
-        SetearYGestionarTexturaActualEnHudParaPlayers(playerHudList, fantasmaList, terreno, temporizadorPartida, PlayerList, manejadorOnomatopeyas);
+        SetearYGestionarTexturaActualEnHudParaPlayers(hudJugador, fantasmaList, terreno, temporizadorPartida, jugador, manejadorOnomatopeyas);
 
         // Must run after activation handling, so a reset item gets parked and hidden in the same
         // frame.

@@ -643,7 +643,7 @@ public partial class cLogicaPNG {
         dBase.LoadingText = "Ghosts";
         Console.WriteLine("-> Loading ghosts");
         for (int i = 0; i < MAX_FANTASMAS_DEFINIDOS; i++) {
-            fantasmaList.Add(new cFantasma2D(dBase, dMainNode, PlayerList, manejadorOndasEnergia, manejadorOnomatopeyas, manejadorNubesToxicas, new Vector2(180, 180), true));
+            fantasmaList.Add(new cFantasma2D(dBase, dMainNode, jugador, manejadorOndasEnergia, manejadorOnomatopeyas, manejadorNubesToxicas, new Vector2(180, 180), true));
             fantasmaList[i].CameraDependantForDrawing = true;
 
             // This list grows in step with fantasmaList, so the same slot index is valid in both.
@@ -800,8 +800,8 @@ public partial class cLogicaPNG {
 
         // The respawn effect is shown only when the player list does not count as dead for
         // scoring.
-        if (!PlayerList.MuertoParaPuntuar()) {
-            manejadorOnomatopeyas.NuevaOnomatopeya(PlayerList.Position2D, "respawn", cManejadorOnomatopeyas.cSonido.s_onomatopeyaGenerico, 100, 2.0f);
+        if (!jugador.MuertoParaPuntuar()) {
+            manejadorOnomatopeyas.NuevaOnomatopeya(jugador.Position2D, "respawn", cManejadorOnomatopeyas.cSonido.s_onomatopeyaGenerico, 100, 2.0f);
         }
 
         ResetFantasmas(true, false);

@@ -32,7 +32,7 @@ public partial class cLogicaPNG
         {
             // While the player counts as dead for scoring, the baseline is not refreshed, so
             // ghosts killed meanwhile are credited at the first reading after the player is back.
-            if (!PlayerList.MuertoParaPuntuar())
+            if (!jugador.MuertoParaPuntuar())
             {
                 // Re-arms the window only when a reading is taken; the timer update at the end of
                 // the method keeps counting down either way.
@@ -51,23 +51,23 @@ public partial class cLogicaPNG
                     // to 4 gives 100. A single kill earns no combo.
                     if (diferenciaFantasmas >= 15)
                     {
-                        PlayerList.PuntosObtenidosEnJuego += 1000;
-                        manejadorOnomatopeyas.NuevaOnomatopeya(PlayerList.Position2D, "ultraCombo", cManejadorOnomatopeyas.cSonido.s_ultraCombo, 100, 2.0f);
+                        jugador.PuntosObtenidosEnJuego += 1000;
+                        manejadorOnomatopeyas.NuevaOnomatopeya(jugador.Position2D, "ultraCombo", cManejadorOnomatopeyas.cSonido.s_ultraCombo, 100, 2.0f);
                     }
                     else if (diferenciaFantasmas >= 10)
                     {
-                        PlayerList.PuntosObtenidosEnJuego += 500;
-                        manejadorOnomatopeyas.NuevaOnomatopeya(PlayerList.Position2D, "megaCombo", cManejadorOnomatopeyas.cSonido.s_megaCombo, 100, 2.0f);
+                        jugador.PuntosObtenidosEnJuego += 500;
+                        manejadorOnomatopeyas.NuevaOnomatopeya(jugador.Position2D, "megaCombo", cManejadorOnomatopeyas.cSonido.s_megaCombo, 100, 2.0f);
                     }
                     else if (diferenciaFantasmas >= 5)
                     {
-                        PlayerList.PuntosObtenidosEnJuego += 250;
-                        manejadorOnomatopeyas.NuevaOnomatopeya(PlayerList.Position2D, "superCombo", cManejadorOnomatopeyas.cSonido.s_superCombo, 100, 2.0f);
+                        jugador.PuntosObtenidosEnJuego += 250;
+                        manejadorOnomatopeyas.NuevaOnomatopeya(jugador.Position2D, "superCombo", cManejadorOnomatopeyas.cSonido.s_superCombo, 100, 2.0f);
                     }
                     else if (diferenciaFantasmas >= 2)
                     {
-                        PlayerList.PuntosObtenidosEnJuego += 100;
-                        manejadorOnomatopeyas.NuevaOnomatopeya(PlayerList.Position2D, "combo", cManejadorOnomatopeyas.cSonido.s_combo, 100, 2.0f);
+                        jugador.PuntosObtenidosEnJuego += 100;
+                        manejadorOnomatopeyas.NuevaOnomatopeya(jugador.Position2D, "combo", cManejadorOnomatopeyas.cSonido.s_combo, 100, 2.0f);
                     }
 
                 }
@@ -89,22 +89,22 @@ public partial class cLogicaPNG
         {           
             // The player's blast kills every ghost still alive within 600 units of the player.
             // Math.Abs has no effect because Vector2.Distance is never negative.
-            if (PlayerList.Explosionado && !fantasmaList[i].EsTipoFantasmaMuerto && Math.Abs(Vector2.Distance(PlayerList.Position2D, fantasmaList[i].Position2D)) < 600f) 
+            if (jugador.Explosionado && !fantasmaList[i].EsTipoFantasmaMuerto && Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D)) < 600f) 
             {
-                fantasmaList[i].MatarConExplosion(PlayerList.Position2D);
+                fantasmaList[i].MatarConExplosion(jugador.Position2D);
             }            
-            fantasmaList[i].ComprobarPisoteadoVerde(PlayerList);
-            fantasmaList[i].ComprobarGolpeoGordoOToxicoOZombie(PlayerList);
-            fantasmaList[i].ComprobarQuemadoDeZombie(PlayerList);
+            fantasmaList[i].ComprobarPisoteadoVerde(jugador);
+            fantasmaList[i].ComprobarGolpeoGordoOToxicoOZombie(jugador);
+            fantasmaList[i].ComprobarQuemadoDeZombie(jugador);
         }
-        if (PlayerList.Quemando)
+        if (jugador.Quemando)
         {
-            playerHudList.ForzarLuz(false, 0.55f, 0.05f);
+            hudJugador.ForzarLuz(false, 0.55f, 0.05f);
         }
         // The burning and explosion flags last for one pass only. They are cleared after the
         // damage loop has read them, so each explosion hits once.
-        PlayerList.ResetAspiradorQuemando();
-        PlayerList.Explosionado = false;
+        jugador.ResetAspiradorQuemando();
+        jugador.Explosionado = false;
 
 
         //MOVIMIENTO POR IA
@@ -112,13 +112,13 @@ public partial class cLogicaPNG
         {
             // This target is the same for every ghost in the pass; a dead player or a player
             // inside the portal gives the AI a null target.
-            if (PlayerList.Muerto() || PlayerList.InPortal(terreno))
+            if (jugador.Muerto() || jugador.InPortal(terreno))
             {
                 targetActualFantasma = null;               
             }
             else
             {
-                targetActualFantasma = PlayerList;
+                targetActualFantasma = jugador;
             }
             fantasmaList[i].UpdateIA((int)nivelDificultadActual, targetActualFantasma, terreno, temporizadorPartidaRestante);
 
@@ -197,7 +197,7 @@ public partial class cLogicaPNG
 
         
 
-        playerHudList = new cHud(dBase);
+        hudJugador = new cHud(dBase);
         // One radar icon is created for each ghost present at load time. Later code reads both
         // lists with the same index, so the ghost list must not grow after this.
         for (int i = 0; i < fantasmaList.Count;i++ )
@@ -435,7 +435,7 @@ public partial class cLogicaPNG
 
 
 
-        playerHudList.SetGlobalFading(fadingHud);//Si se debe ver o no el hud del player
+        hudJugador.SetGlobalFading(fadingHud);//Si se debe ver o no el hud del player
 
         for (int i = 0; i < fantasmaList.Count; i++)
         {
@@ -460,7 +460,7 @@ public partial class cLogicaPNG
     }
     private void HudControlByPlayerNumber()
     {
-        playerHudList.Activate(); 
+        hudJugador.Activate(); 
 
         // Converts a map position to radar space: a point at the far edge of the map ends 200
         // units from the radar origin.
@@ -470,17 +470,17 @@ public partial class cLogicaPNG
     }
     public void ResetHUD()
     {
-        playerHudList.DesactivateItem();
+        hudJugador.DesactivateItem();
 
         // Reads the level definition at the current level index. This index must be valid here,
         // unlike the bounds-checked read in SetHudFading.
         if (listaDefinicionNivelesActual[nivelJuego].defNivel.horaDelDia == cTerrain2D.DE_NOCHE)
         {
-            playerHudList.ActivarCapaNocturna();
+            hudJugador.ActivarCapaNocturna();
         }
         else
         {
-            playerHudList.DesactivarCapaNocturna();
+            hudJugador.DesactivarCapaNocturna();
         }
         
         for (int i = 0; i < listaManchasPantalla.Count; i++) 
@@ -516,7 +516,7 @@ public partial class cLogicaPNG
             marcadorTiempoRestantePartida.SetValue((int)temporizadorPartidaRestante.ActualTime);
             marcadorNumeroFantasmasVivos.SetValue(numeroFantasmasVivos);
             marcadorNivelJuego.SetValue(nivelJuego);
-            playerHudList.UpdateIA(PlayerList, active, PlayerList.PuntosObtenidosEnJuego, fondoRadar, terreno, numeroFantasmasVivos);
+            hudJugador.UpdateIA(jugador, active, jugador.PuntosObtenidosEnJuego, fondoRadar, terreno, numeroFantasmasVivos);
             for (int i = 0; i < miniFantasmaList.Count;i++ ) 
             {
                 // Uses the same map-to-radar scaling as the machine and portal markers. The shared
@@ -543,7 +543,7 @@ public partial class cLogicaPNG
             || accionMenuPrincipal == cAccionMenuPrincipal.survivor
             )
         {
-            playerHudList.DesactivarCapaNocturna();   
+            hudJugador.DesactivarCapaNocturna();   
         }
 
         UpdateManchasPantalla();
@@ -719,7 +719,7 @@ public partial class cLogicaPNG
             NewCameraOffset(new Vector3(0, (inclinacionForzadaPorJugador), 1500), false);
 
             //Target a mirar
-            NewCameraTarget(PlayerList.Position2D, false);
+            NewCameraTarget(jugador.Position2D, false);
             velocidadSeguimientoCamera = 10000;
 
             //Especificar viewport de la camara que se acaba de actualizar
@@ -768,16 +768,16 @@ public partial class cLogicaPNG
         escalaPlayers =            new Vector2(300, 300);        
 
         //Crea los objetos de los jugadores
-        PlayerList = new cPlayer(dBase, dMainNode, manejadorOnomatopeyas, manejadorNubesToxicas, 0, "Otras/planoNormal", "ash", terreno.PosicionPortalPersonaje + new Vector2(0,-50), escalaPlayers);
-        PlayerList.ActiveChar = false;
+        jugador = new cPlayer(dBase, dMainNode, manejadorOnomatopeyas, manejadorNubesToxicas, 0, "Otras/planoNormal", "ash", terreno.PosicionPortalPersonaje + new Vector2(0,-50), escalaPlayers);
+        jugador.ActiveChar = false;
         System.Console.WriteLine("-> OK");
     }    
     private void ResetPlayers()
     {
-        PlayerList.Reset();
+        jugador.Reset();
     }
     private void ResetearPuntosObtenidosEnJuegoDeTodosLosPlayer()
     {
-        PlayerList.PuntosObtenidosEnJuego = 0;
+        jugador.PuntosObtenidosEnJuego = 0;
     }
 }

@@ -63,7 +63,7 @@ using Microsoft.Xna.Framework.GamerServices;
                     // level-intro overlay is still visible, and during a level change, so the
                     // pause screen never stacks on those screens.
                     if (dBase.Input.GetGamepadState(false).Buttons.Start == ButtonState.Pressed
-                            && !PlayerList.Muerto() 
+                            && !jugador.Muerto() 
                             && fondoGoodJob.Fading <= 0 && fondoGameOver.Fading <= 0
                             && fondoFinalHistoria.Fading <= 0 && fondoExplicacionNivel.Fading <= 0
                             && !pasarDeNivel)

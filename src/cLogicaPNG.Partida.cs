@@ -189,10 +189,10 @@ public partial class cLogicaPNG
     {
         for (int i = 0; i < itemList.Count; i++)
         {
-            itemList[i].UpdateIA(PlayerList,
+            itemList[i].UpdateIA(jugador,
                 fantasmaList,
                 terreno,
-                playerHudList,
+                hudJugador,
                 temporizadorPartidaRestante,
                 manejadorOnomatopeyas);
         }
@@ -270,7 +270,7 @@ public partial class cLogicaPNG
             // During the pass-level phase, players stay invincible and the resurrection countdown
             // is held at 15 seconds, so nothing hurts players or revives ghosts during the
             // celebration.
-            PlayerList.TemporizadorInvencible.ActualTime = 2.0f;
+            jugador.TemporizadorInvencible.ActualTime = 2.0f;
             temporizadorAntesDeResurrecion.ActualTime = 15.0f;
             //Conseguir niveles
             if (temporizadorAntesDePasarASiguientePartida.ActualTime > 1.0f)
@@ -296,7 +296,7 @@ public partial class cLogicaPNG
                     marcadorTiempoRestantePartida.SetValue(0);
                     // Life is refilled only when the level advances. A retry after a failure keeps
                     // the current percentage.
-                    PlayerList.PorcentajeVida = 100.0f;
+                    jugador.PorcentajeVida = 100.0f;
 
                     ActivarTransicionEntreNiveles();
                 }
@@ -356,7 +356,7 @@ public partial class cLogicaPNG
                     }
                 }
                 todosLosPlayersMuertos = true;
-                if (PlayerList.Muerto() == false)
+                if (jugador.Muerto() == false)
                 {
                     todosLosPlayersMuertos = false;
                 }
@@ -371,11 +371,11 @@ public partial class cLogicaPNG
                     if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
 
-                        PlayerList.NumeroVidasPlayers--;
+                        jugador.NumeroVidasPlayers--;
                     }
                     // The check runs after the decrement. With 1 life left, a failure drops it to
                     // 0 and leads to game over.
-                    if (PlayerList.NumeroVidasPlayers > 0)
+                    if (jugador.NumeroVidasPlayers > 0)
                     {
                         todosLosPlayerActivosSinVidas = false;
                     }
@@ -405,7 +405,7 @@ public partial class cLogicaPNG
     {
         if (pasarDeNivel == true)
         {
-            PlayerList.TemporizadorInvencible.ActualTime = 2.0f;
+            jugador.TemporizadorInvencible.ActualTime = 2.0f;
             temporizadorAntesDeResurrecion.ActualTime = 15.0f;
 
             //Conseguir niveles
@@ -428,7 +428,7 @@ public partial class cLogicaPNG
                     temporizadorPartidaRestante.ActualTime = listaDefinicionNivelesActual[nivelJuego].defNivel.tiempo;
                     
                     marcadorTiempoRestantePartida.SetValue(0);
-                    PlayerList.PorcentajeVida = 100.0f;
+                    jugador.PorcentajeVida = 100.0f;
 
                     ActivarTransicionEntreNiveles();
                 }
@@ -497,7 +497,7 @@ public partial class cLogicaPNG
                 temporizadorAntesDeResurrecion.Update();
 
                 todosLosPlayersMuertos = true;
-                if (PlayerList.Muerto() == false)
+                if (jugador.Muerto() == false)
                 {
                     todosLosPlayersMuertos = false;
                 }
@@ -508,9 +508,9 @@ public partial class cLogicaPNG
 
                     if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
-                        PlayerList.NumeroVidasPlayers -= 1;
+                        jugador.NumeroVidasPlayers -= 1;
                     }
-                    if (PlayerList.NumeroVidasPlayers > 0)
+                    if (jugador.NumeroVidasPlayers > 0)
                     {
                         todosLosPlayerActivosSinVidas = false;
                     }
@@ -539,7 +539,7 @@ public partial class cLogicaPNG
     {
         if (pasarDeNivel == true)
         {
-            PlayerList.TemporizadorInvencible.ActualTime = 2.0f;
+            jugador.TemporizadorInvencible.ActualTime = 2.0f;
             temporizadorAntesDeResurrecion.ActualTime = 15.0f;
 
             //Conseguir niveles
@@ -562,7 +562,7 @@ public partial class cLogicaPNG
                     temporizadorPartidaRestante.ActualTime = listaDefinicionNivelesActual[nivelJuego].defNivel.tiempo;
 
                     marcadorTiempoRestantePartida.SetValue(0);
-                    PlayerList.PorcentajeVida = 100.0f;
+                    jugador.PorcentajeVida = 100.0f;
 
                     ActivarTransicionEntreNiveles();
                 }
@@ -626,7 +626,7 @@ public partial class cLogicaPNG
 
 
                 todosLosPlayersMuertos = true;
-                if (PlayerList.Muerto() == false)
+                if (jugador.Muerto() == false)
                 {
                     todosLosPlayersMuertos = false;
                 }
@@ -636,9 +636,9 @@ public partial class cLogicaPNG
 
                     if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
-                        PlayerList.NumeroVidasPlayers -= 1;
+                        jugador.NumeroVidasPlayers -= 1;
                     }
-                    if (PlayerList.NumeroVidasPlayers > 0)
+                    if (jugador.NumeroVidasPlayers > 0)
                     {
                         todosLosPlayerActivosSinVidas = false;
                     }
@@ -667,7 +667,7 @@ public partial class cLogicaPNG
     {
         if (pasarDeNivel == true)
         {
-            PlayerList.TemporizadorInvencible.ActualTime = 2.0f;
+            jugador.TemporizadorInvencible.ActualTime = 2.0f;
             temporizadorAntesDeResurrecion.ActualTime = 15.0f;
 
             //Conseguir niveles
@@ -691,7 +691,7 @@ public partial class cLogicaPNG
                     temporizadorPartidaRestante.ActualTime = listaDefinicionNivelesActual[nivelJuego].defNivel.tiempo;
 
                     marcadorTiempoRestantePartida.SetValue(0);
-                    PlayerList.PorcentajeVida = 100.0f;
+                    jugador.PorcentajeVida = 100.0f;
 
                     ActivarTransicionEntreNiveles();
                 }
@@ -754,7 +754,7 @@ public partial class cLogicaPNG
                 temporizadorAntesDeResurrecion.Update();
 
                 todosLosPlayersMuertos = true;
-                if (PlayerList.Muerto() == false)
+                if (jugador.Muerto() == false)
                 {
                     todosLosPlayersMuertos = false;
                 }
@@ -765,9 +765,9 @@ public partial class cLogicaPNG
 
                     if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
-                        PlayerList.NumeroVidasPlayers -= 1;
+                        jugador.NumeroVidasPlayers -= 1;
                     }
-                    if (PlayerList.NumeroVidasPlayers > 0)
+                    if (jugador.NumeroVidasPlayers > 0)
                     {
                         todosLosPlayerActivosSinVidas = false;
                     }
@@ -796,7 +796,7 @@ public partial class cLogicaPNG
     {
         if (pasarDeNivel == true)
         {
-            PlayerList.TemporizadorInvencible.ActualTime = 2.0f;
+            jugador.TemporizadorInvencible.ActualTime = 2.0f;
             temporizadorAntesDeResurrecion.ActualTime = 15.0f;
 
             //Conseguir niveles
@@ -819,7 +819,7 @@ public partial class cLogicaPNG
                     temporizadorPartidaRestante.ActualTime = listaDefinicionNivelesActual[nivelJuego].defNivel.tiempo;
 
                     marcadorTiempoRestantePartida.SetValue(0);
-                    PlayerList.PorcentajeVida = 100.0f;
+                    jugador.PorcentajeVida = 100.0f;
 
                     ActivarTransicionEntreNiveles();
                 }
@@ -886,7 +886,7 @@ public partial class cLogicaPNG
                 temporizadorAntesDeResurrecion.Update();
 
                 todosLosPlayersMuertos = true;
-                if (PlayerList.Muerto() == false)
+                if (jugador.Muerto() == false)
                 {
                     todosLosPlayersMuertos = false;
                 }
@@ -896,9 +896,9 @@ public partial class cLogicaPNG
 
                     if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
-                        PlayerList.NumeroVidasPlayers -= 1;
+                        jugador.NumeroVidasPlayers -= 1;
                     }
-                    if (PlayerList.NumeroVidasPlayers > 0)
+                    if (jugador.NumeroVidasPlayers > 0)
                     {
                         todosLosPlayerActivosSinVidas = false;
                     }
@@ -927,7 +927,7 @@ public partial class cLogicaPNG
     {
         if (pasarDeNivel == true)
         {
-            PlayerList.TemporizadorInvencible.ActualTime = 2.0f;
+            jugador.TemporizadorInvencible.ActualTime = 2.0f;
             temporizadorAntesDeResurrecion.ActualTime = 15.0f;
 
             //Conseguir niveles
@@ -950,7 +950,7 @@ public partial class cLogicaPNG
                     temporizadorPartidaRestante.ActualTime = listaDefinicionNivelesActual[nivelJuego].defNivel.tiempo;
 
                     marcadorTiempoRestantePartida.SetValue(0);
-                    PlayerList.PorcentajeVida = 100.0f;
+                    jugador.PorcentajeVida = 100.0f;
 
                     ActivarTransicionEntreNiveles();
                 }
@@ -1014,7 +1014,7 @@ public partial class cLogicaPNG
 
 
                 todosLosPlayersMuertos = true;
-                if (PlayerList.Muerto() == false)
+                if (jugador.Muerto() == false)
                 {
                     todosLosPlayersMuertos = false;
                 }
@@ -1024,9 +1024,9 @@ public partial class cLogicaPNG
 
                     if (((nivelJuego >= 7) || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode)) && accionMenuPrincipal == cAccionMenuPrincipal.jugando)
                     {
-                        PlayerList.NumeroVidasPlayers -= 1;
+                        jugador.NumeroVidasPlayers -= 1;
                     }
-                    if (PlayerList.NumeroVidasPlayers > 0)
+                    if (jugador.NumeroVidasPlayers > 0)
                     {
                         todosLosPlayerActivosSinVidas = false;
                     }

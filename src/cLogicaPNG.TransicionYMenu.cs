@@ -19,19 +19,19 @@ public partial class cLogicaPNG {
         dBase.PlayersThreadFinished = false;
 
         //-------------------------------> needed for pause if the user returns to game after dying
-        PlayerList.ActiveChar = true;
+        jugador.ActiveChar = true;
         //------------------------------->
         movableTargetActual = null;
 
         //-------------------------------> Al cambiar de boton se olvida el ultimo objetivo
         if (dBase.Input.GetGamepadState(true).Buttons.X == ButtonState.Pressed && ultimoBotonPresionado != 0)
-            PlayerList.MovableTargetUltimo = null;
+            jugador.MovableTargetUltimo = null;
         if (dBase.Input.GetGamepadState(true).Buttons.Y == ButtonState.Pressed && ultimoBotonPresionado != 1)
-            PlayerList.MovableTargetUltimo = null;
+            jugador.MovableTargetUltimo = null;
         if (dBase.Input.GetGamepadState(true).Buttons.A == ButtonState.Pressed && ultimoBotonPresionado != 2)
-            PlayerList.MovableTargetUltimo = null;
+            jugador.MovableTargetUltimo = null;
         if (dBase.Input.GetGamepadState(true).Buttons.B == ButtonState.Pressed && ultimoBotonPresionado != 3)
-            PlayerList.MovableTargetUltimo = null;
+            jugador.MovableTargetUltimo = null;
 
         if (dBase.Input.GetGamepadState(true).Buttons.X == ButtonState.Pressed)
             ultimoBotonPresionado = 0;
@@ -54,15 +54,15 @@ public partial class cLogicaPNG {
         // The ray machine wins over any ghost only while a button is held and it lies inside the
         // beam cone; fire and both BFG beams never lock onto it. Picking it also drops the
         // remembered ghost so the next press searches afresh.
-        if (pulsadoAlgunBoton && dBase.Basics.EstaEnConoDeDeteccion(PlayerList.Position2D, terreno.RayMachine.Position2D, PlayerList.UltimaDireccionPersonaje, PlayerList.Aspirador.DistanciaMaximaRayo) && PlayerList.Aspirador.TipoRayo != cAspirador.cTipoRayo.rayoFuego && PlayerList.Aspirador.TipoRayo != cAspirador.cTipoRayo.rayoBFGRapido && PlayerList.Aspirador.TipoRayo != cAspirador.cTipoRayo.rayoBFGLento) {
+        if (pulsadoAlgunBoton && dBase.Basics.EstaEnConoDeDeteccion(jugador.Position2D, terreno.RayMachine.Position2D, jugador.UltimaDireccionPersonaje, jugador.Aspirador.DistanciaMaximaRayo) && jugador.Aspirador.TipoRayo != cAspirador.cTipoRayo.rayoFuego && jugador.Aspirador.TipoRayo != cAspirador.cTipoRayo.rayoBFGRapido && jugador.Aspirador.TipoRayo != cAspirador.cTipoRayo.rayoBFGLento) {
             terreno.ActivarRayMachine();
             movableTargetActual = terreno.RayMachine;
-            PlayerList.MovableTargetUltimo = null;
+            jugador.MovableTargetUltimo = null;
         } else {
             // Releasing every button forgets the locked ghost, so a new press always starts a
             // fresh nearest-target search.
-            if (!pulsadoAlgunBoton && PlayerList.MovableTargetUltimo != null) {
-                PlayerList.MovableTargetUltimo = null;
+            if (!pulsadoAlgunBoton && jugador.MovableTargetUltimo != null) {
+                jugador.MovableTargetUltimo = null;
             }
 
             int movableTargetEscogido = -1;
@@ -70,12 +70,12 @@ public partial class cLogicaPNG {
             // Keep the previous target while it is still alive and closer than the beam's maximum
             // range; the cone is not rechecked here, so a locked ghost stays held even after the
             // player turns away.
-            if (PlayerList.MovableTargetUltimo != null)
+            if (jugador.MovableTargetUltimo != null)
                 for (int i = 0; i < fantasmaList.Count; i++) {
-                    if (!fantasmaList[i].EsTipoFantasmaMuerto && fantasmaList[i] == PlayerList.MovableTargetUltimo) {
-                        float distanciaAFantasma = Math.Abs(Vector2.Distance(PlayerList.Position2D, fantasmaList[i].Position2D));
+                    if (!fantasmaList[i].EsTipoFantasmaMuerto && fantasmaList[i] == jugador.MovableTargetUltimo) {
+                        float distanciaAFantasma = Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D));
 
-                        if (distanciaAFantasma < PlayerList.Aspirador.DistanciaMaximaRayo) {
+                        if (distanciaAFantasma < jugador.Aspirador.DistanciaMaximaRayo) {
                             movableTargetEscogido = i;
                             // Setting the index past the list size ends the loop once the
                             // remembered ghost is found.
@@ -96,24 +96,24 @@ public partial class cLogicaPNG {
 
                         if (fantasmaList[i].EsTipoFantasmaMuerto)
                             noAplica = false;
-                        if (PlayerList.Aspirador.RayoAzul && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.azul))
+                        if (jugador.Aspirador.RayoAzul && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.azul))
                             noAplica = false;
-                        if (PlayerList.Aspirador.RayoVerde && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.verde))
+                        if (jugador.Aspirador.RayoVerde && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.verde))
                             noAplica = false;
-                        if (PlayerList.Aspirador.RayoRojo && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.rojo))
+                        if (jugador.Aspirador.RayoRojo && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.rojo))
                             noAplica = false;
                         // The fire beam only targets the three zombie types; both BFG beams never
                         // pick a ghost here.
-                        if (PlayerList.Aspirador.RayoFuego && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie1) && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie2) && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie3))
+                        if (jugador.Aspirador.RayoFuego && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie1) && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie2) && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie3))
                             noAplica = false;
-                        if (PlayerList.Aspirador.RayoBFGRapido || PlayerList.Aspirador.RayoBFGLento)
+                        if (jugador.Aspirador.RayoBFGRapido || jugador.Aspirador.RayoBFGLento)
                             noAplica = false;
 
                         if (noAplica) {
-                            float distanciaAFantasma = Math.Abs(Vector2.Distance(PlayerList.Position2D, fantasmaList[i].Position2D));
+                            float distanciaAFantasma = Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D));
 
-                            if (distanciaAFantasma < distanciaMinima && dBase.Basics.EstaEnConoDeDeteccion(PlayerList.Position2D, fantasmaList[i].Position2D, PlayerList.UltimaDireccionPersonaje, PlayerList.Aspirador.DistanciaMaximaRayo)) {
-                                distanciaMinima = Math.Abs(Vector2.Distance(PlayerList.Position2D, fantasmaList[i].Position2D));
+                            if (distanciaAFantasma < distanciaMinima && dBase.Basics.EstaEnConoDeDeteccion(jugador.Position2D, fantasmaList[i].Position2D, jugador.UltimaDireccionPersonaje, jugador.Aspirador.DistanciaMaximaRayo)) {
+                                distanciaMinima = Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D));
                                 movableTargetEscogido = i;
                             }
                         }
@@ -123,16 +123,16 @@ public partial class cLogicaPNG {
 
             if (movableTargetEscogido != -1) {
                 movableTargetActual = fantasmaList[movableTargetEscogido];
-                PlayerList.MovableTargetUltimo = movableTargetActual;
+                jugador.MovableTargetUltimo = movableTargetActual;
             } else {
                 // With no valid target the memory is cleared, so the next frame searches again
                 // instead of reusing a stale ghost.
-                PlayerList.MovableTargetUltimo = null;
+                jugador.MovableTargetUltimo = null;
             }
         }
 
         // The difficulty is passed as its integer value, 1 to 5 as kept by the difficulty menu.
-        PlayerList.UpdateIA((int)(nivelDificultadActual), PlayerList, 1, terreno, movableTargetActual, manejadorOndasEnergia, fantasmaList);
+        jugador.UpdateIA((int)(nivelDificultadActual), jugador, 1, terreno, movableTargetActual, manejadorOndasEnergia, fantasmaList);
 
         dBase.PlayersThreadFinished = true;
     }
@@ -334,7 +334,7 @@ public partial class cLogicaPNG {
     //------------------> Reset de cosas del nivel al dar al play.
     private void ResetearAntesDeJugar() {
         // Lives scale with difficulty: 3 at level 1, 15 at level 5.
-        PlayerList.NumeroVidasPlayers = 3 * (int)nivelDificultadActual;
+        jugador.NumeroVidasPlayers = 3 * (int)nivelDificultadActual;
         ActivarTransicionEntreNiveles();
     }
 
@@ -342,8 +342,8 @@ public partial class cLogicaPNG {
     private void GestionarHighscores() {
         // The score table is indexed by game mode, taken from the first level definition, and by
         // difficulty minus one.
-        if (PlayerList.PuntosObtenidosEnJuego > dBase.listaHighscores[(int)(listaDefinicionNivelesActual[0].Tipo), ((int)(nivelDificultadActual) - 1)])
-            dBase.listaHighscores[(int)(listaDefinicionNivelesActual[0].Tipo), ((int)(nivelDificultadActual) - 1)] = PlayerList.PuntosObtenidosEnJuego;
+        if (jugador.PuntosObtenidosEnJuego > dBase.listaHighscores[(int)(listaDefinicionNivelesActual[0].Tipo), ((int)(nivelDificultadActual) - 1)])
+            dBase.listaHighscores[(int)(listaDefinicionNivelesActual[0].Tipo), ((int)(nivelDificultadActual) - 1)] = jugador.PuntosObtenidosEnJuego;
     }
 
     //------------------> Ultimos puntos jugados para el uso del "Back To Game"
@@ -355,8 +355,8 @@ public partial class cLogicaPNG {
         // Points are only saved when a good-job or game-over screen is showing; otherwise the
         // earlier saved value stays.
         if (fondoGoodJob.Fading > 0 || fondoGameOver.Fading > 0)
-            dBase.save_ultimoPuntosAcumulados = PlayerList.PuntosObtenidosEnJuego;
-        dBase.save_ultimoNumeroVidasJugador = PlayerList.NumeroVidasPlayers;
+            dBase.save_ultimoPuntosAcumulados = jugador.PuntosObtenidosEnJuego;
+        dBase.save_ultimoNumeroVidasJugador = jugador.NumeroVidasPlayers;
     }
     private void ResetearDatosParaVolverAPartida() {
         // Each field is set to -1, which marks it as absent; resuming needs all five to be zero or
@@ -387,8 +387,8 @@ public partial class cLogicaPNG {
             // Called once the saved level and list are back, so the level card shows that level;
             // it sets lives from the saved difficulty and the saved lives then overwrite them.
             ResetearAntesDeJugar();
-            PlayerList.PuntosObtenidosEnJuego = dBase.save_ultimoPuntosAcumulados;
-            PlayerList.NumeroVidasPlayers = dBase.save_ultimoNumeroVidasJugador;
+            jugador.PuntosObtenidosEnJuego = dBase.save_ultimoPuntosAcumulados;
+            jugador.NumeroVidasPlayers = dBase.save_ultimoNumeroVidasJugador;
 
             accionMenuPrincipal = cAccionMenuPrincipal.haciaJugar;
 
@@ -400,7 +400,7 @@ public partial class cLogicaPNG {
 
     private void ResetearObjetosSeguridad() {
         //------------------> Reseteamos los players
-        PlayerList.Reset();
+        jugador.Reset();
         fondoGameOver.Fading = 0;
         fondoGoodJob.Fading = 0;
         fondoFinalHistoria.Fading = 0;

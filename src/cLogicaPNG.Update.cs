@@ -368,7 +368,7 @@ using Microsoft.Xna.Framework.Input;
                             }
                             else
                             {
-                                PlayerList.PutInPortal();
+                                jugador.PutInPortal();
                                 ordenarResetearTodo = true;
                                 logicState = cLogicState.levelTransition;
                             }

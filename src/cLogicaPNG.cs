@@ -117,7 +117,7 @@ public partial class cLogicaPNG {
     cBasic2DObject fondoPedirRanking;
     cBasic2DObject fondoRanking;
 
-    cHud playerHudList;
+    cHud hudJugador;
 
     float fadingHud;
 
@@ -131,7 +131,7 @@ public partial class cLogicaPNG {
     Vector3 actualCameraOffset;
     Vector3 actualCameraConvulsion;
     float inclinacionForzadaPorJugador;
-    cPlayer PlayerList;
+    cPlayer jugador;
     cMovable3D movableTargetActual;
     Vector2 escalaPlayers;
 
@@ -265,12 +265,12 @@ public partial class cLogicaPNG {
                 // zero; setting it to 1 right after makes one hit push and hurt the player once
                 // instead of on every frame of overlap. Both the contact test and the ghost kill
                 // use a 300-unit radius around the meteor's tip.
-                if (PlayerList.TemporizadorEntreCambios.GetZero() && Vector2.Distance(PlayerList.Position2D, posicionRealMeteoritoActual) < 300f) {   
-                    PlayerList.TemporizadorEntreCambios.ActualTime = 1;
-                    PlayerList.ActivarRebote(Vector2.Normalize(PlayerList.Position2D - posicionRealMeteoritoActual));
+                if (jugador.TemporizadorEntreCambios.GetZero() && Vector2.Distance(jugador.Position2D, posicionRealMeteoritoActual) < 300f) {   
+                    jugador.TemporizadorEntreCambios.ActualTime = 1;
+                    jugador.ActivarRebote(Vector2.Normalize(jugador.Position2D - posicionRealMeteoritoActual));
                     // The damage is 10 divided by the difficulty value as an integer, so with
                     // difficulty 3 each hit takes 3 points of life (10 / 3 truncates to 3).
-                    PlayerList.PorcentajeVida -= (10 / (int) nivelDificultadActual);
+                    jugador.PorcentajeVida -= (10 / (int) nivelDificultadActual);
                 }
 
                 if (meteoritoSplineList[i].EndState) {
@@ -323,7 +323,7 @@ public partial class cLogicaPNG {
 
     // Método que actualiza el jefe final
     private void UpdateJefeFinal() {
-        JefeFinal.UpdateIA(PlayerList);
+        JefeFinal.UpdateIA(jugador);
     }
 
     // Método para cargar la todas las texturas y modelos juntas
@@ -410,17 +410,17 @@ public partial class cLogicaPNG {
     }
 
     // Método que actualiza el terrain
-    private void UpdateThreadedTerrain(cPlayer PlayerList) {
+    private void UpdateThreadedTerrain(cPlayer jugador) {
         // The flag stays false while the terrain updates and goes back to true afterwards, so
         // other code can tell whether a terrain update is in progress.
         dBase.TerrainThreadFinished = false;
-        terreno.UpdateIA(PlayerList);
+        terreno.UpdateIA(jugador);
         dBase.TerrainThreadFinished = true;
     }
 
     // Método que actualiza el terreno
     public void UpdateTerrain() {
-        UpdateThreadedTerrain(PlayerList);
+        UpdateThreadedTerrain(jugador);
     }
 
     // Método para cargar los logos
@@ -723,7 +723,7 @@ public partial class cLogicaPNG {
 
         if (manejadorOndasEnergia.IluminacionActivada) {
             // The HUD light is forced on every frame while the illumination is active.
-            playerHudList.ForzarLuz(true, 0f, 0.25f);
+            hudJugador.ForzarLuz(true, 0f, 0.25f);
         }
 
         manejadorOndasEnergia.UpdateIA();

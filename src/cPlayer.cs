@@ -782,9 +782,9 @@ public class cPlayer : cAnimation2D
         }
     }
 
-    public void GestionarEstadoNormal(cPlayer PlayerList, int activePlayers, cTerrain2D terreno, cMovable3D target, cManejadorOndasEnergia manejadorOndasEnergia, List<cFantasma2D> fantasmaList)
+    public void GestionarEstadoNormal(cPlayer jugador, int activePlayers, cTerrain2D terreno, cMovable3D target, cManejadorOndasEnergia manejadorOndasEnergia, List<cFantasma2D> fantasmaList)
     {
-        bool objetivoEnRangoSuficienteSiguienteEnCono = dBase.Basics.EstaEnConoDeDeteccion(PlayerList.Position2D, terreno.RayMachine.Position2D, PlayerList.UltimaDireccionPersonaje, PlayerList.Aspirador.DistanciaMaximaRayo);
+        bool objetivoEnRangoSuficienteSiguienteEnCono = dBase.Basics.EstaEnConoDeDeteccion(jugador.Position2D, terreno.RayMachine.Position2D, jugador.UltimaDireccionPersonaje, jugador.Aspirador.DistanciaMaximaRayo);
         bool disparoDebil, gestionarDisparoAspiradora;
         bool disparosFantasma = dBase.Input.GetGamepadState(true).Buttons.X == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.Y == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.A == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.B == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Triggers.Right > 0 || dBase.Input.GetGamepadState(true).Triggers.Left > 0;
         disparoDebil = disparosFantasma;
@@ -904,11 +904,11 @@ public class cPlayer : cAnimation2D
 
                 if (gestionarDisparoAspiradora && aspirador.DisparandoBFGRapido)
                 {
-                    manejadorDisparosBFG.NewDisparo(true, PlayerList.Position2D, PlayerList.UltimaDireccionValidaPersonaje);
+                    manejadorDisparosBFG.NewDisparo(true, jugador.Position2D, jugador.UltimaDireccionValidaPersonaje);
                 }
                 if (gestionarDisparoAspiradora && aspirador.DisparandoBFGLento)
                 {
-                    manejadorDisparosBFG.NewDisparo(false, PlayerList.Position2D, PlayerList.UltimaDireccionValidaPersonaje);
+                    manejadorDisparosBFG.NewDisparo(false, jugador.Position2D, jugador.UltimaDireccionValidaPersonaje);
                 }
                 if (manejadorDisparosBFG.ForzandoDisparando)
                 {
@@ -1085,7 +1085,7 @@ public class cPlayer : cAnimation2D
         }
     }
 
-    public void UpdateIA(int nivelDificultadActual, cPlayer PlayerList, int activePlayers, cTerrain2D terreno, cMovable3D target, cManejadorOndasEnergia manejadorOndasEnergia, List<cFantasma2D> fantasmaList)
+    public void UpdateIA(int nivelDificultadActual, cPlayer jugador, int activePlayers, cTerrain2D terreno, cMovable3D target, cManejadorOndasEnergia manejadorOndasEnergia, List<cFantasma2D> fantasmaList)
     {
         this.nivelDificultadActual = nivelDificultadActual;
         if (activeChar)
@@ -1120,7 +1120,7 @@ public class cPlayer : cAnimation2D
 
                 if (temporizadorAturdido.GetZero())
                 {
-                    GestionarEstadoNormal(PlayerList, activePlayers, terreno, target, manejadorOndasEnergia, fantasmaList);
+                    GestionarEstadoNormal(jugador, activePlayers, terreno, target, manejadorOndasEnergia, fantasmaList);
                 }
                 else
                 {

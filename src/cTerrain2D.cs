@@ -795,7 +795,7 @@ public class cTerrain2D : cFondo2D
         PutDecoElements(definicionNivel);
     }
 
-    public void UpdateIA(cPlayer PlayerList)
+    public void UpdateIA(cPlayer jugador)
     {
         UpdateNubes();
         UpdateRayMachine();

@@ -10,7 +10,7 @@ public class DeslicesTests
         {
             juego.HastaMenu();
             juego.HastaJuego(true);
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cPlayer jugador = juego.Logica<cPlayer>("jugador");
             jugador.NumeroVidasPlayers = 1;
             jugador.PorcentajeVida = 0;
             Assert.True(juego.PasoHasta(() => juego.EstadoMenu == "gameOver", 600));

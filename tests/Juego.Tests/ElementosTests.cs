@@ -61,7 +61,7 @@ public class ElementosTests
     {
         using (cJuegoDePrueba juego = Jugar(h => h[0] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(1, 0, 0, 0, 0, 0, 0))))
         {
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cPlayer jugador = juego.Logica<cPlayer>("jugador");
             cFantasma2D azul = juego.Logica<List<cFantasma2D>>("fantasmaList")[0];
             juego.Pulsar(0, 2, new Vector2(0, -0.5f));
             Assert.InRange(azul.Position2D.X, -4096f, 4096f);
@@ -85,7 +85,7 @@ public class ElementosTests
     {
         using (cJuegoDePrueba juego = Jugar(h => h[0] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(2, 0, 0, 0, 0, 0, 0))))
         {
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cPlayer jugador = juego.Logica<cPlayer>("jugador");
             List<cFantasma2D> azules = juego.Logica<List<cFantasma2D>>("fantasmaList");
             juego.Pulsar(0, 2, new Vector2(0, -0.5f));
             Vector2 lugar = azules[1].Position2D + new Vector2(0, 150);
@@ -115,7 +115,7 @@ public class ElementosTests
         using (cJuegoDePrueba juego = Jugar(h => h[0] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(0, 0, 0, 0, 0, 1, 0),
             elementos: new cDefElementos(0, 0, 0, 0, 0, 1))))
         {
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cPlayer jugador = juego.Logica<cPlayer>("jugador");
             cTerrain2D terreno = juego.Logica<cTerrain2D>("terreno");
             juego.Pulsar(0, 2, new Vector2(0, 0.5f));
             Vector2 centro = Campo<cAnimation2D>(terreno, "ghostMachineContenedor").Position2D;
@@ -132,7 +132,7 @@ public class ElementosTests
     {
         using (cJuegoDePrueba juego = Jugar(h => h[0] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(0, 0, 0, 0, 0, 4, 0))))
         {
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cPlayer jugador = juego.Logica<cPlayer>("jugador");
             List<cFantasma2D> fantasmas = juego.Logica<List<cFantasma2D>>("fantasmaList");
             juego.Paso(40);
             for (int i = 0; i < 3; i++)
@@ -151,7 +151,7 @@ public class ElementosTests
     {
         using (cJuegoDePrueba juego = Jugar(h => h[0] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(0, 0, 0, 0, 0, 1, 0), new cDefItems(0, 0, 0, 0, 0, 1, 1))))
         {
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cPlayer jugador = juego.Logica<cPlayer>("jugador");
             List<cItem2D> items = juego.Logica<List<cItem2D>>("itemList");
             for (int i = 0; i < 2; i++)
             {
@@ -228,7 +228,7 @@ public class ElementosTests
     {
         using (cJuegoDePrueba juego = Jugar(h => h[0] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(0, 0, 0, 0, 1, 1, 0))))
         {
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cPlayer jugador = juego.Logica<cPlayer>("jugador");
             cFantasma2D toxico = juego.Logica<List<cFantasma2D>>("fantasmaList")[0];
             int dificultad = Convert.ToInt32(juego.Logica<object>("nivelDificultadActual"));
             Vector2 nube = new Vector2(1500, 1500);
@@ -255,7 +255,7 @@ public class ElementosTests
             h[1] = Nivel(cDefinicionNivel.cTipoNivel.Normal, cTerrain2D.DE_DIA, new cDefFantasmas(0, 0, 0, 0, 0, 1, 0));
         }))
         {
-            cBasic2DObject capa = Campo<cBasic2DObject>(juego.Logica<cHud>("playerHudList"), "capaNocturna");
+            cBasic2DObject capa = Campo<cBasic2DObject>(juego.Logica<cHud>("hudJugador"), "capaNocturna");
             juego.Paso(10);
             Assert.Equal(0.7f, capa.Fading, 3);
 

@@ -13,7 +13,7 @@ public class PartidaTests
 
     static cPlayer Jugador(cJuegoDePrueba juego)
     {
-        return juego.Logica<cPlayer>("PlayerList");
+        return juego.Logica<cPlayer>("jugador");
     }
 
     static cTimer TiempoNivel(cJuegoDePrueba juego)

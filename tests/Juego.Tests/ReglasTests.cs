@@ -289,7 +289,7 @@ public class ReglasTests
             juego.Pulsar(Buttons.DPadLeft);
             Assert.Equal("d_imposible", juego.Logica<object>("nivelDificultadActual").ToString());
             juego.HastaJuego(true);
-            cPlayer jugador = juego.Logica<cPlayer>("PlayerList");
+            cPlayer jugador = juego.Logica<cPlayer>("jugador");
             Assert.Equal(3, jugador.NumeroVidasPlayers);
 
             jugador.TemporizadorEntreCambios.ActualTime = 0;
