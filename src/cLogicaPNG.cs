@@ -439,7 +439,7 @@ public partial class cLogicaPNG {
         // The logo and story textures are loaded into the intro content manager, so they can all
         // be unloaded together in the terminando state. The principal manager is made active again
         // right after.
-        dBase.ActiveContentManager = (int)cContentManagers.intros;
+        dBase.ActiveContentManager = (int)cBase.cContentManagersIndex.Intros;
 
         fondoLogo1 = new cBasic2DObject(dBase, "png_intro1", new Vector2(512f, -384f), new Vector2(1024f, 768f), cGenericMovable.MAX_RQG - 12, true);
         fondoLogo2 = new cBasic2DObject(dBase, "png_intro2", new Vector2(512f, -384f), new Vector2(1024f, 768f), cGenericMovable.MAX_RQG - 13, true);
@@ -457,7 +457,7 @@ public partial class cLogicaPNG {
 
         fondoCargando = new cBasic2DObject(dBase, "negro", new Vector2(512f, -384f), new Vector2(1024f, 768f), cGenericMovable.MAX_RQG - 22, true);
         
-        dBase.ActiveContentManager = (int)cContentManagers.principal;
+        dBase.ActiveContentManager = (int)cBase.cContentManagersIndex.Juego;
 
         // mostrarLogosJuego is set to true above, so this branch never runs here. It marks what
         // must be hidden and loaded when the intro is skipped.
@@ -687,9 +687,9 @@ public partial class cLogicaPNG {
                     // The intro manager is made active before Unload so that only the logo and
                     // story textures are freed. The principal manager is then made active again
                     // for the rest of the game.
-                    dBase.ActiveContentManager = (int)cContentManagers.intros;
+                    dBase.ActiveContentManager = (int)cBase.cContentManagersIndex.Intros;
                     dBase.ContentManager.Unload();
-                    dBase.ActiveContentManager = (int)cContentManagers.principal;
+                    dBase.ActiveContentManager = (int)cBase.cContentManagersIndex.Juego;
                     mostrarLogosJuego = false;
                     break;
             }

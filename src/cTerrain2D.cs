@@ -672,13 +672,13 @@ public class cTerrain2D : cFondo2D
 
     string NewTerrainTextureName
     {
-        // Swaps the terrain and the collision texture for the given scenario number. Content
-        // manager 1 is unloaded first so the previous level's textures are freed. Both mask arrays
-        // must be re-read after the swap, or they would hold the previous level's pixels. The
-        // active manager goes back to 0 at the end.
+        // Swaps the terrain and the collision texture for the given scenario number. The terrain's
+        // content manager is unloaded first so the previous level's textures are freed. Both mask
+        // arrays must be re-read after the swap, or they would hold the previous level's pixels.
+        // The main manager is made active again at the end.
         set
         {
-            dBase.ActiveContentManager = 1;
+            dBase.ActiveContentManager = (int)cBase.cContentManagersIndex.Terreno;
             dBase.ContentManager.Unload();
             TextureName = "_PNG/Escenarios/escenario" + value;
             mascaraPosicionamientoName = "_PNG/Escenarios/mascaras/mascara_posicionamiento";
@@ -687,7 +687,7 @@ public class cTerrain2D : cFondo2D
             mascaraColisionFondo.TextureName = mascaraColisionName;
             mascaraPosicionamientoArray = dBase.Utils.TextureTo2DArrayByTexture(mascaraPosicionamientoFondo.Texture);
             mascaraColisionArray = dBase.Utils.TextureTo2DArrayByTexture(mascaraColisionFondo.Texture);
-            dBase.ActiveContentManager = 0;
+            dBase.ActiveContentManager = (int)cBase.cContentManagersIndex.Juego;
         }
     }
 

@@ -20,10 +20,10 @@ namespace SOLDEVIO
         public enum tView { normalView1 = 0 }
 
         /// <summary>
-        /// Content manager indexes: 0 is the main one, 3 the level explanations' (1 is the terrain's
-        /// per-level manager and 2 the intros', see cContentManagers).
+        /// Content manager indexes: the main one, the terrain's per-level one, the intros' and the
+        /// level explanations'.
         /// </summary>
-        public enum cContentManagersIndex { Juego = 0, ExplicacionesNivel = 3 }
+        public enum cContentManagersIndex { Juego = 0, Terreno = 1, Intros = 2, ExplicacionesNivel = 3 }
         #endregion
 
         #region Creador
