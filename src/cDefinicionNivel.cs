@@ -16,7 +16,7 @@ public class cDefinicionNivel
 
     /// <summary>
     /// Level types, the values of cDefNivel.tipoNivel. Const ints rather than an enum, so the
-    /// callers' int comparisons and (int) casts compile unchanged.
+    /// callers' int comparisons compile unchanged.
     /// </summary>
     public static class cTipoNivel
     {
@@ -27,14 +27,6 @@ public class cDefinicionNivel
         public const int EliminarJefeFinal = 4;
         public const int Meteoritos = 5;
 
-        // Compared with Tipo (cLogicaPNG.5.cs): the tutorial is the start of the story mode
-        public const int Tutorial = cModoJuego.storyMode;
-        // Portal-marker switch name; as type 2 it lets the switch cover Carrera
-        public const int Basico = Carrera;
-        // Portal-marker switch name; as type 3 it lets the switch cover DefenderZona
-        public const int Misiones = DefenderZona;
-        // Portal-marker switch name; as type 4 it lets the switch cover EliminarJefeFinal
-        public const int Extra = EliminarJefeFinal;
         // The only case that hides the portal marker; no level of this game has type 6
         public const int Rescate = 6;
     }

@@ -552,7 +552,7 @@ public partial class cLogicaPNG {
 
         // This covers 7 scenarios times 3 variants, giving 21 single-image keys, with both indices
         // 1-based, for example "objetosGrandes_escenario_7_3".
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < cTerrain2D.NUM_ESCENARIOS; i++) {
             for (int j = 0; j < 3; ++j) {
                 LoadTextureInDictionary(dSpriteSheet, "objetosGrandes_escenario_" + (i + 1).ToString() + "_" + (j + 1).ToString(), new animLimits2D(-1, -1),
                                     0, 0);
@@ -560,7 +560,7 @@ public partial class cLogicaPNG {
             }
         }
 
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < cTerrain2D.NUM_ESCENARIOS; i++) {
             for (int j = 0; j < 3; ++j) {
                 LoadTextureInDictionary(dSpriteSheet, "objetosMuyGrandes_escenario_" + (i + 1).ToString() + "_" + (j + 1).ToString(), new animLimits2D(-1, -1),
                                     0, 0);
@@ -574,7 +574,7 @@ public partial class cLogicaPNG {
 
         dSpriteSheet = dBase.ContentManager.Load<SpriteSheet>("SpriteSheet/escenarioParte2");
 
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < cTerrain2D.NUM_ESCENARIOS; i++) {
             for (int j = 0; j < 3; ++j) {
                 LoadTextureInDictionary(dSpriteSheet, "objetosPequenos_escenario_" + (i + 1).ToString() + "_" + (j + 1).ToString(), new animLimits2D(-1, -1),
                                     0, 0);
@@ -582,7 +582,7 @@ public partial class cLogicaPNG {
             }
         }
 
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < cTerrain2D.NUM_ESCENARIOS; i++) {
             for (int j = 0; j < 3; ++j) {
                 LoadTextureInDictionary(dSpriteSheet, "objetosMedianos_escenario_" + (i + 1).ToString() + "_" + (j + 1).ToString(), new animLimits2D(-1, -1),
                                     0, 0);

@@ -89,7 +89,7 @@ public partial class cLogicaPNG
         {           
             // The player's blast kills every ghost still alive within 600 units of the player.
             // Math.Abs has no effect because Vector2.Distance is never negative.
-            if (jugador.Explosionado && !fantasmaList[i].EsTipoFantasmaMuerto && Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D)) < 600f) 
+            if (jugador.Explosionado && !fantasmaList[i].EsTipoFantasmaMuerto && Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D)) < RADIO_EXPLOSION_FANTASMA) 
             {
                 fantasmaList[i].MatarConExplosion(jugador.Position2D);
             }            
@@ -134,7 +134,7 @@ public partial class cLogicaPNG
                 {
                     if (i != j
                         && !fantasmaList[j].EsTipoFantasmaMuerto
-                        && Math.Abs(Vector2.Distance(fantasmaList[i].Position2D, fantasmaList[j].Position2D)) < 600f)
+                        && Math.Abs(Vector2.Distance(fantasmaList[i].Position2D, fantasmaList[j].Position2D)) < RADIO_EXPLOSION_FANTASMA)
                     {
                         fantasmaList[j].MatarConExplosion(fantasmaList[i].Position2D);
                     }
@@ -351,7 +351,7 @@ public partial class cLogicaPNG
         // The skip-tutorial prompt is shown only while the first level in the list is a tutorial
         // and the current level is below 7. It stays hidden in the test sector.
         if ((nivelJuego >= 7)
-            || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cTipoNivel.Tutorial))
+            || (listaDefinicionNivelesActual[0].Tipo != cDefinicionNivel.cModoJuego.storyMode))
         {
             fondoPasarTutorial.Fading = 0;
         }
@@ -389,36 +389,36 @@ public partial class cLogicaPNG
             // portal's previous fade.
             switch (listaDefinicionNivelesActual[nivelJuego].defNivel.tipoNivel)
             {
-                case (int)cDefinicionNivel.cTipoNivel.Tutorial:
+                case cDefinicionNivel.cTipoNivel.Normal:
                 {
                     fondoPortalPersonajes.Fading = fadingHud;
                     break;
                 }
-                case (int)cDefinicionNivel.cTipoNivel.Rescate:
+                case cDefinicionNivel.cTipoNivel.Rescate:
                 {                        
                     fondoPortalPersonajes.Fading = 0;
                     break;
                 }
 
-                case (int)cDefinicionNivel.cTipoNivel.Survivor:
+                case cDefinicionNivel.cTipoNivel.Survivor:
                 {                        
                     fondoPortalPersonajes.Fading = fadingHud;
                     break;
                 }
 
-                case (int)cDefinicionNivel.cTipoNivel.Basico:
+                case cDefinicionNivel.cTipoNivel.Carrera:
                 {
                     fondoPortalPersonajes.Fading = fadingHud;
                     break;
                 }           
 
-                case (int)cDefinicionNivel.cTipoNivel.Misiones:
+                case cDefinicionNivel.cTipoNivel.DefenderZona:
                 {
                     fondoPortalPersonajes.Fading = fadingHud;
                     break;
                 }
 
-                case (int)cDefinicionNivel.cTipoNivel.Extra:
+                case cDefinicionNivel.cTipoNivel.EliminarJefeFinal:
                 {
                     fondoPortalPersonajes.Fading = fadingHud;
                     break;
@@ -558,7 +558,7 @@ public partial class cLogicaPNG
 
      
         
-            cameraPlayer = new cCamera(dBase, new Vector3(2000, -384, 0) + new Vector3(0, -90, 200), new Vector3(2000, -384, 0), true, "cameraPlayer" + ((int)1).ToString());       
+            cameraPlayer = new cCamera(dBase, new Vector3(2000, -384, 0) + new Vector3(0, -90, 200), new Vector3(2000, -384, 0), true, "cameraPlayer" + 1.ToString());       
             splineCameraPosition = new cSpline(dBase);
             splineCameraOffset = new cSpline(dBase);
             temporizadorActualizacionCamara = new cTimer(dBase);
@@ -638,7 +638,7 @@ public partial class cLogicaPNG
     private void SetCameraViewportsyPlayerNumber(int numViewports)
     {
         Vector2 VP = dBase.Basics.RealResolution;
-        cameraPlayer.ViewportSize = new Vector2(VP.X, VP.Y);
+        cameraPlayer.ViewportSize = VP;
         cameraPlayer.ViewportPosition = new Vector2(0, 0);
         cameraPlayer.ViewportActive = true;
         cameraPlayer.AspectRatio = VP.X / VP.Y;
@@ -691,7 +691,7 @@ public partial class cLogicaPNG
         //si no ese mira lo de siempre
         else
         {
-            float limiteAlejar;
+            float limiteAcercar;
                        
             if (dBase.Input.GetGamepadState(true).ThumbSticks.Right.Y < 0)
             {
@@ -704,13 +704,13 @@ public partial class cLogicaPNG
             }
             // The player can zoom in down to -600 only when an avatar is active. Otherwise the
             // limit is 500. Zoom out is capped at 2000.
-            limiteAlejar = -600;
+            limiteAcercar = -600;
             if (!dBase.avatarActivo)
             {
-                limiteAlejar = 500;
+                limiteAcercar = 500;
             }
             if (zoomForzadoPorJugador >= 2000) { zoomForzadoPorJugador = 2000; }
-            if (zoomForzadoPorJugador <= limiteAlejar) { zoomForzadoPorJugador = limiteAlejar; }
+            if (zoomForzadoPorJugador <= limiteAcercar) { zoomForzadoPorJugador = limiteAcercar; }
 
             // In gameplay, tilt stays between -400 and 0.
             if (inclinacionForzadaPorJugador >= 0) { inclinacionForzadaPorJugador = 0; }

@@ -93,7 +93,7 @@ public partial class cLogicaPNG
         Console.WriteLine("-> Loading items");
 
         //Con estos huevos hay un maximo de 22 items dibujados
-        for (int i = 0; i < 22; i++)
+        for (int i = 0; i < NUM_ITEMS; i++)
         {
             // All slots share one sprite and start position. The type set later in ResetItems is
             // what makes them differ.
@@ -216,7 +216,6 @@ public partial class cLogicaPNG
 
         temporizadorAntesDePasarASiguientePartida = new cTimer(dBase);
         temporizadorAntesDeResurrecion = new cTimer(dBase);
-        temporizadorAntesDePlaySonidos = new cTimer(dBase);
         temporizadorAntesDePlaySonidos = new cTimer(dBase);
         // The sound delay starts at 1 second. Success and game-over sounds play only once it
         // reaches zero, which keeps them silent during the first second of play.
@@ -1138,18 +1137,15 @@ public partial class cLogicaPNG
     private void CargarPlayerTextures1()
     {
         SpriteSheet sheetDown = dBase.ContentManager.Load<SpriteSheet>("SpriteSheet/ash_haciaAbajo");
-        string sSprite = "ash_haciaAbajo";
-        LoadTextureInDictionary(sheetDown, @sSprite, new animLimits2D(0, 161), 0, 1);
+        LoadTextureInDictionary(sheetDown, "ash_haciaAbajo", new animLimits2D(0, 161), 0, 1);
         sheetDown.Texture.Dispose();
 
         SpriteSheet sheetUp = dBase.ContentManager.Load<SpriteSheet>("SpriteSheet/ash_haciaArriba");
-        sSprite = "ash_haciaArriba";
-        LoadTextureInDictionary(sheetUp, @sSprite, new animLimits2D(0, 161), 0, 1);
+        LoadTextureInDictionary(sheetUp, "ash_haciaArriba", new animLimits2D(0, 161), 0, 1);
         sheetUp.Texture.Dispose();
 
         SpriteSheet sheetRight = dBase.ContentManager.Load<SpriteSheet>("SpriteSheet/ash_haciaDerecha");
-        sSprite = "ash_haciaDerecha";
-        LoadTextureInDictionary(sheetRight, @sSprite, new animLimits2D(0, 161), 0, 1);
+        LoadTextureInDictionary(sheetRight, "ash_haciaDerecha", new animLimits2D(0, 161), 0, 1);
         sheetRight.Texture.Dispose();
     }
 }

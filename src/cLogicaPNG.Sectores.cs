@@ -44,18 +44,18 @@ public partial class cLogicaPNG
         Console.WriteLine("-> Loading FONDOS DE CARGA");
         // The loading backgrounds are loaded before anything else because they have to be on
         // screen while the rest of the content loads.
-        SpriteSheet spriteSheetVA1 = dBase.ContentManager.Load<SpriteSheet>("SpriteSheet/fondosDeCarga");
+        SpriteSheet spriteSheetFondosDeCarga = dBase.ContentManager.Load<SpriteSheet>("SpriteSheet/fondosDeCarga");
         // Each named frame is copied into the texture dictionary. The copy has to be made before
         // the sheet texture is disposed a few lines below, because after that the sheet's pixels
         // are gone.
-        LoadTextureInDictionary(spriteSheetVA1, "png_intro1", new animLimits2D(-1, -1), 0, 0);
-        LoadTextureInDictionary(spriteSheetVA1, "png_intro2", new animLimits2D(-1, -1), 0, 0);
-        LoadTextureInDictionary(spriteSheetVA1, "fondoCargando_a", new animLimits2D(-1, -1), 0, 0);
+        LoadTextureInDictionary(spriteSheetFondosDeCarga, "png_intro1", new animLimits2D(-1, -1), 0, 0);
+        LoadTextureInDictionary(spriteSheetFondosDeCarga, "png_intro2", new animLimits2D(-1, -1), 0, 0);
+        LoadTextureInDictionary(spriteSheetFondosDeCarga, "fondoCargando_a", new animLimits2D(-1, -1), 0, 0);
         // The sheet texture is freed as soon as its frames are copied, so the full sheet does not
         // stay in memory. Any frame not copied above can no longer be taken from this sheet.
         // ContentManager caches what it loads, so loading the same asset again through the same
         // manager returns this disposed instance, not a fresh one.
-        spriteSheetVA1.Texture.Dispose();
+        spriteSheetFondosDeCarga.Texture.Dispose();
 
         Console.WriteLine("-> Loading Otras");
         // The basic textures (flat colours, fallback texture and helpers) are loaded in the same

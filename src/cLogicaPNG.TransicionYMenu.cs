@@ -65,7 +65,7 @@ public partial class cLogicaPNG {
                 jugador.MovableTargetUltimo = null;
             }
 
-            int movableTargetEscogido = -1;
+            int indiceTargetEscogido = -1;
 
             // Keep the previous target while it is still alive and closer than the beam's maximum
             // range; the cone is not rechecked here, so a locked ghost stays held even after the
@@ -76,7 +76,7 @@ public partial class cLogicaPNG {
                         float distanciaAFantasma = Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D));
 
                         if (distanciaAFantasma < jugador.Aspirador.DistanciaMaximaRayo) {
-                            movableTargetEscogido = i;
+                            indiceTargetEscogido = i;
                             // Setting the index past the list size ends the loop once the
                             // remembered ghost is found.
                             i = 999999;
@@ -84,45 +84,44 @@ public partial class cLogicaPNG {
                     }
                 }
 
-            if (movableTargetEscogido == -1) {
+            if (indiceTargetEscogido == -1) {
                 if (pulsadoAlgunBoton) {
                     // Starts from the off-screen parking coordinate as a large initial distance,
                     // so any ghost nearer than that can be chosen.
                     float distanciaMinima = cGenericMovable.POSICIONATOMARPORCULO2D.X;
                     for (int i = 0; i < fantasmaList.Count; i++) {
-                        // The name reads inverted: true means the ghost is a valid target, and
-                        // each rule below clears it.
-                        bool noAplica = true;
+                        // True while the ghost is a valid target; each rule below clears it.
+                        bool aplica = true;
 
                         if (fantasmaList[i].EsTipoFantasmaMuerto)
-                            noAplica = false;
+                            aplica = false;
                         if (jugador.Aspirador.RayoAzul && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.azul))
-                            noAplica = false;
+                            aplica = false;
                         if (jugador.Aspirador.RayoVerde && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.verde))
-                            noAplica = false;
+                            aplica = false;
                         if (jugador.Aspirador.RayoRojo && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.rojo))
-                            noAplica = false;
+                            aplica = false;
                         // The fire beam only targets the three zombie types; both BFG beams never
                         // pick a ghost here.
                         if (jugador.Aspirador.RayoFuego && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie1) && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie2) && !fantasmaList[i].EsTipoFantasma(cFantasma2D.cTipoFantasma.zombie3))
-                            noAplica = false;
+                            aplica = false;
                         if (jugador.Aspirador.RayoBFGRapido || jugador.Aspirador.RayoBFGLento)
-                            noAplica = false;
+                            aplica = false;
 
-                        if (noAplica) {
+                        if (aplica) {
                             float distanciaAFantasma = Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D));
 
                             if (distanciaAFantasma < distanciaMinima && dBase.Basics.EstaEnConoDeDeteccion(jugador.Position2D, fantasmaList[i].Position2D, jugador.UltimaDireccionPersonaje, jugador.Aspirador.DistanciaMaximaRayo)) {
                                 distanciaMinima = Math.Abs(Vector2.Distance(jugador.Position2D, fantasmaList[i].Position2D));
-                                movableTargetEscogido = i;
+                                indiceTargetEscogido = i;
                             }
                         }
                     }
                 }
             }
 
-            if (movableTargetEscogido != -1) {
-                movableTargetActual = fantasmaList[movableTargetEscogido];
+            if (indiceTargetEscogido != -1) {
+                movableTargetActual = fantasmaList[indiceTargetEscogido];
                 jugador.MovableTargetUltimo = movableTargetActual;
             } else {
                 // With no valid target the memory is cleared, so the next frame searches again
@@ -200,7 +199,7 @@ public partial class cLogicaPNG {
         dBase.ContentManager.Unload();
         // Level types are zero-based while the texture files start at 1, so type 0 loads
         // explicacion_nivel_1.
-        fondoExplicacionNivel.TextureName = "_PNG/explicaciones/explicacion_nivel_" + (int)(listaDefinicionNivelesActual[nivelJuego].defNivel.tipoNivel + 1);
+        fondoExplicacionNivel.TextureName = "_PNG/explicaciones/explicacion_nivel_" + (listaDefinicionNivelesActual[nivelJuego].defNivel.tipoNivel + 1);
         dBase.ActiveContentManager = (int)cBase.cContentManagersIndex.Juego;
     }
     private bool GetBloquearPorTransicion() {
@@ -233,9 +232,9 @@ public partial class cLogicaPNG {
         fondoTransicionEntreNiveles.Fading = fondoExplicacionNivel.Fading;
         indicadorNivelActual.Fading = fondoExplicacionNivel.Fading;
         // Eight sectors per level: nivelJuego 10 shows level 2, sector 3.
-        indicadorNivelActual.SetValue((int)(nivelJuego / 8) + 1);
+        indicadorNivelActual.SetValue(nivelJuego / 8 + 1);
         indicadorSectorActual.Fading = fondoExplicacionNivel.Fading;
-        indicadorSectorActual.SetValue((int)(nivelJuego % 8) + 1);
+        indicadorSectorActual.SetValue(nivelJuego % 8 + 1);
 
         temporizadorTransicionEntreNiveles.Update();
     }
@@ -309,9 +308,9 @@ public partial class cLogicaPNG {
         }
 
         // Clamps the difficulty to the 1..5 range, which the texture index below relies on.
-        if ((int)nivelDificultadActual > 5)
+        if (nivelDificultadActual > cNivelesDificultad.d_muyFacil)
             nivelDificultadActual = cNivelesDificultad.d_imposible;
-        if ((int)nivelDificultadActual < 1)
+        if (nivelDificultadActual < cNivelesDificultad.d_imposible)
             nivelDificultadActual = cNivelesDificultad.d_muyFacil;
 
         // Difficulty 1 maps to texture 0 of the five loaded.
@@ -319,9 +318,9 @@ public partial class cLogicaPNG {
     }
 
     private bool GetBloquearPorMenuPrincipal() {
-        // Input is blocked in every menu state except the value 0, pause, game over, end of story
-        // and the move into play.
-        return (accionMenuPrincipal != 0 &&
+        // Input is blocked in every menu state except play, pause, game over, end of story and
+        // the move into play.
+        return (accionMenuPrincipal != cAccionMenuPrincipal.jugar &&
                 accionMenuPrincipal != cAccionMenuPrincipal.pausado &&
                 accionMenuPrincipal != cAccionMenuPrincipal.gameOver &&
                 accionMenuPrincipal != cAccionMenuPrincipal.finalHistoria &&
@@ -342,15 +341,15 @@ public partial class cLogicaPNG {
     private void GestionarHighscores() {
         // The score table is indexed by game mode, taken from the first level definition, and by
         // difficulty minus one.
-        if (jugador.PuntosObtenidosEnJuego > dBase.listaHighscores[(int)(listaDefinicionNivelesActual[0].Tipo), ((int)(nivelDificultadActual) - 1)])
-            dBase.listaHighscores[(int)(listaDefinicionNivelesActual[0].Tipo), ((int)(nivelDificultadActual) - 1)] = jugador.PuntosObtenidosEnJuego;
+        if (jugador.PuntosObtenidosEnJuego > dBase.listaHighscores[listaDefinicionNivelesActual[0].Tipo, ((int)(nivelDificultadActual) - 1)])
+            dBase.listaHighscores[listaDefinicionNivelesActual[0].Tipo, ((int)(nivelDificultadActual) - 1)] = jugador.PuntosObtenidosEnJuego;
     }
 
     //------------------> Ultimos puntos jugados para el uso del "Back To Game"
 
     private void ObtenerDatosParaVolverAPartida() {
         dBase.save_ultimoPuntoDeJuego = nivelJuego;
-        dBase.save_ultimoModoDeJuego = (int)(listaDefinicionNivelesActual[0].Tipo);
+        dBase.save_ultimoModoDeJuego = listaDefinicionNivelesActual[0].Tipo;
         dBase.save_ultimoNivelDeDificultad = (int)(nivelDificultadActual);
         // Points are only saved when a good-job or game-over screen is showing; otherwise the
         // earlier saved value stays.
@@ -380,7 +379,7 @@ public partial class cLogicaPNG {
             nivelJuego = dBase.save_ultimoPuntoDeJuego;
             nivelDificultadActual = (cNivelesDificultad)dBase.save_ultimoNivelDeDificultad;
             // Mode 0 is story mode; any other saved mode resumes survivor mode.
-            if (dBase.save_ultimoModoDeJuego == 0)
+            if (dBase.save_ultimoModoDeJuego == cDefinicionNivel.cModoJuego.storyMode)
                 listaDefinicionNivelesActual = listaDefinicionNivelesStoryMode;
             else
                 listaDefinicionNivelesActual = listaDefinicionNivelesSurvivor;
