@@ -48,7 +48,7 @@ public class cAspirador
     private Vector2 actualTarget = Vector2.Zero;
     private Vector2 targetActualPosition = Vector2.Zero;
     private int targetActualRQG = cGenericMovable.MAX_RQG;
-    private float distanciaEntreTargetYObjetivo = 0.0f;
+    private float distanciaEntreOrigenYTarget = 0.0f;
 
     private float cargaRayo_azul = 100.0f;
     private float cargaRayo_verde = 100.0f;
@@ -213,45 +213,35 @@ public class cAspirador
     /// </summary>
     public void GestionarTipoRayo()
     {
-        GamePadState currentState = dBase.Input.GetGamepadState(true);
-        GamePadButtons buttons = currentState.Buttons;
-        if (buttons.X == ButtonState.Pressed)
+        if (dBase.Input.GetGamepadState(true).Buttons.X == ButtonState.Pressed)
         {
             tipoRayo = cTipoRayo.rayoAzul;
             fondoRayo.BaseTextureName = "rayo_azul";
             return;
         }
 
-        GamePadState currentState2 = dBase.Input.GetGamepadState(true);
-        GamePadButtons buttons2 = currentState2.Buttons;
-        if (buttons2.A == ButtonState.Pressed)
+        if (dBase.Input.GetGamepadState(true).Buttons.A == ButtonState.Pressed)
         {
             tipoRayo = cTipoRayo.rayoVerde;
             fondoRayo.BaseTextureName = "rayo_verde";
             return;
         }
 
-        GamePadState currentState3 = dBase.Input.GetGamepadState(true);
-        GamePadButtons buttons3 = currentState3.Buttons;
-        if (buttons3.B == ButtonState.Pressed)
+        if (dBase.Input.GetGamepadState(true).Buttons.B == ButtonState.Pressed)
         {
             tipoRayo = cTipoRayo.rayoRojo;
             fondoRayo.BaseTextureName = "rayo_rojo";
             return;
         }
 
-        GamePadState currentState4 = dBase.Input.GetGamepadState(true);
-        GamePadButtons buttons4 = currentState4.Buttons;
-        if (buttons4.Y == ButtonState.Pressed)
+        if (dBase.Input.GetGamepadState(true).Buttons.Y == ButtonState.Pressed)
         {
             tipoRayo = cTipoRayo.rayoFuego;
             fondoRayo.BaseTextureName = "rayo_fuego";
             return;
         }
 
-        GamePadState currentState5 = dBase.Input.GetGamepadState(true);
-        GamePadTriggers triggers = currentState5.Triggers;
-        if (triggers.Right > 0.0f)
+        if (dBase.Input.GetGamepadState(true).Triggers.Right > 0.0f)
         {
             tipoRayo = cTipoRayo.rayoBFGRapido;
             // Both BFG types reuse the fire texture.
@@ -259,9 +249,7 @@ public class cAspirador
             return;
         }
 
-        GamePadState currentState6 = dBase.Input.GetGamepadState(true);
-        GamePadTriggers triggers2 = currentState6.Triggers;
-        if (triggers2.Left > 0.0f)
+        if (dBase.Input.GetGamepadState(true).Triggers.Left > 0.0f)
         {
             tipoRayo = cTipoRayo.rayoBFGLento;
             fondoRayo.BaseTextureName = "rayo_fuego";
@@ -329,14 +317,14 @@ public class cAspirador
 
             enemigoEnDistanciaCorrecta = true;
 
-            distanciaEntreTargetYObjetivo = 
+            distanciaEntreOrigenYTarget = 
                 Math.Abs(Vector2.Distance(origin.Position2D, targetActualPosition));
 
             actualOrigin = origin.Position2D + actOffset * dir;
             actualTarget = targetActualPosition;
             // When out of range, both ends move to the off-screen parking position, and the sprite
             // midpoint with them.
-            if (distanciaEntreTargetYObjetivo > distanciaMaximaRayo)
+            if (distanciaEntreOrigenYTarget > distanciaMaximaRayo)
             {
                 enemigoEnDistanciaCorrecta = false;
                 actualOrigin = cGenericMovable.POSICIONATOMARPORCULO2D;

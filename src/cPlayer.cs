@@ -158,7 +158,6 @@ public class cPlayer : cAnimation2D
 
     private Vector2 movimientoActual;
     private Vector2 PosicionAnterior;
-    private Vector2 PosicionActual;
     private Vector2 direccionReboteActual;
 
     protected Vector2 desfaseColision;
@@ -175,7 +174,6 @@ public class cPlayer : cAnimation2D
 
     private Vector2 tPos;
     private Vector2 destPos;
-    private Vector2 newPos;
     private Vector2 cDir;
     private cSpline splineMovimientoViolento;
 
@@ -486,8 +484,7 @@ public class cPlayer : cAnimation2D
             }
 
             PosicionAnterior = Position2D;
-            PosicionActual = Position2D + acumuladoMovimiento;
-            Position2D = PosicionActual;
+            Position2D += acumuladoMovimiento;
 
             reboteForzadoPorColisionManual = false;
             if (terreno.IsInGhostMachineBase(Position2D) || terreno.IsInRayMachineBase(Position2D))
@@ -784,10 +781,9 @@ public class cPlayer : cAnimation2D
 
     public void GestionarEstadoNormal(cPlayer jugador, int activePlayers, cTerrain2D terreno, cMovable3D target, cManejadorOndasEnergia manejadorOndasEnergia, List<cFantasma2D> fantasmaList)
     {
-        bool objetivoEnRangoSuficienteSiguienteEnCono = dBase.Basics.EstaEnConoDeDeteccion(jugador.Position2D, terreno.RayMachine.Position2D, jugador.UltimaDireccionPersonaje, jugador.Aspirador.DistanciaMaximaRayo);
+        bool maquinaRayosEnCono = dBase.Basics.EstaEnConoDeDeteccion(jugador.Position2D, terreno.RayMachine.Position2D, jugador.UltimaDireccionPersonaje, jugador.Aspirador.DistanciaMaximaRayo);
         bool disparoDebil, gestionarDisparoAspiradora;
-        bool disparosFantasma = dBase.Input.GetGamepadState(true).Buttons.X == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.Y == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.A == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.B == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Triggers.Right > 0 || dBase.Input.GetGamepadState(true).Triggers.Left > 0;
-        disparoDebil = disparosFantasma;
+        disparoDebil = dBase.Input.GetGamepadState(true).Buttons.X == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.Y == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.A == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Buttons.B == ButtonState.Pressed || dBase.Input.GetGamepadState(true).Triggers.Right > 0 || dBase.Input.GetGamepadState(true).Triggers.Left > 0;
         this.disparando = false;
         this.personajeEnPortal = InPortal(terreno);
 
@@ -860,7 +856,7 @@ public class cPlayer : cAnimation2D
                 // When the target lies in the detection cone toward the ray machine, firing
                 // continues only with a target, and then it is forced. With no target, the weak
                 // shot is suppressed entirely.
-                if (objetivoEnRangoSuficienteSiguienteEnCono)
+                if (maquinaRayosEnCono)
                 {
                     if (target == null)
                     {
@@ -884,8 +880,7 @@ public class cPlayer : cAnimation2D
                             // The held target moves a fraction FSpeed/100 of the way toward the
                             // point at the ray tip each frame. The violent-movement spline is
                             // built from three (1,1) points, so it contributes a factor of 1.
-                            newPos = tPos + cDir * (dBase.FSpeed / 100) * splineMovimientoViolento.GetActualPoint2D();
-                            target.Position2D = newPos;
+                            target.Position2D = tPos + cDir * (dBase.FSpeed / 100) * splineMovimientoViolento.GetActualPoint2D();
                             
                             target.Holded = true;
                         }
@@ -893,7 +888,7 @@ public class cPlayer : cAnimation2D
                         {
                             // Reference comparison: only the terrain's own ray machine instance
                             // recharges the ray, by 0.5 per frame while the beam is on it.
-                            if ((object)target == (object)terreno.RayMachine)
+                            if (target == terreno.RayMachine)
                             {
                                 aspirador.CargaRayos += 0.5f;
                             }
@@ -972,19 +967,19 @@ public class cPlayer : cAnimation2D
         // Fully dead requires three things: no health, the chosen death animation set, and the 2 s
         // death timer expired. MuertoParaPuntuar below is true as soon as either of the first two
         // holds.
-        return PorcentajeVida <= 0 && (object)AnimationLimits == (object)animacionMuriendoActivadaActual && temporizadorPorMuerte.GetZero();
+        return PorcentajeVida <= 0 && AnimationLimits == animacionMuriendoActivadaActual && temporizadorPorMuerte.GetZero();
     }
 
     public bool MuertoParaPuntuar()
     {
-        return PorcentajeVida <= 0 || (object)AnimationLimits == (object)animacionMuriendoActivadaActual;
+        return PorcentajeVida <= 0 || AnimationLimits == animacionMuriendoActivadaActual;
     }
 
     private void GestionarMuerte()
     {
         // Runs the setup only on the first dying frame. On later frames AnimationLimits already
         // equals one of the two death animations, so the random choice and sound are not repeated.
-        if ((object)AnimationLimits != (object)animacionMuriendoDesintegrado && (object)AnimationLimits != (object)animacionMuriendoCayendo)
+        if (AnimationLimits != animacionMuriendoDesintegrado && AnimationLimits != animacionMuriendoCayendo)
         {
             // The death animation must stop on its last frame rather than loop; Reset sets
             // RestartAtTheEnd back to true.
