@@ -91,17 +91,6 @@ public class Entity : cMovable3D
         }
     }
 
-    /// <summary>
-    /// Alpha blending on or off; the same flag as the inherited Alpha.
-    /// </summary>
-    public bool AlphaON
-    {
-        set
-        {
-            alpha = value;
-        }
-    }
-
     public Texture2D Texture
     {
         get

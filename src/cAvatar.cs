@@ -26,7 +26,7 @@ public class cAvatar : cMovable3D
     public bool debug = false;
     public bool enMenu = false;
     
-    public Vector2 avatarDirecion = Vector2.Zero;
+    public Vector2 avatarDireccion = Vector2.Zero;
     public Vector2 avatarPosition2D = POSICIONATOMARPORCULO2D;
     private Vector3 avatarPosition = POSICIONATOMARPORCULO;
 
@@ -44,7 +44,7 @@ public class cAvatar : cMovable3D
     /// </summary>
     private void LoadAvatar()
     {
-        bool cargarAvatarHO = false;
+        bool avatarDelGamerCargado = false;
 
         //Cargar el avatar del gamer
         if (Gamer.SignedInGamers[dBase.Input.IndicePlayerActual] != null && signedin == false)
@@ -53,10 +53,10 @@ public class cAvatar : cMovable3D
             // description loads.
             avatarRenderer = new AvatarRenderer(Gamer.SignedInGamers[dBase.Input.IndicePlayerActual].Avatar, true);
             signedin = true;
-            cargarAvatarHO = true;
+            avatarDelGamerCargado = true;
         }
         //Cargar uno ramdom
-        if (cargarAvatarHO == false)
+        if (avatarDelGamerCargado == false)
         {
             // Used when no gamer is signed in at IndicePlayerActual, or when signedin is already
             // true.
@@ -83,81 +83,79 @@ public class cAvatar : cMovable3D
                 avatarPosition.Z = 0.0f;
 
                 float PI = (float)System.Math.PI;
-                float rotationRotationY = 0.0f;
-                float rotationRotationX = PI / 3.0f;
-                float rotationRotationZ = 0.0f;
+                float rotationZ = 0.0f;
+                float rotationX = PI / 3.0f;
+                float rotationY = 0.0f;
 
                 // Exact Vector2 equality, so only the eight unnormalised grid directions such as
                 // (1,1) match. A value like (0.707,0.707) or (0.5,0) falls through to the menu or
                 // zero rotation.
-                if (avatarDirecion == new Vector2(0.0f, 1.0f))
+                if (avatarDireccion == new Vector2(0.0f, 1.0f))
                 {
-                    rotationRotationY = 0.0f;
-                    rotationRotationX = PI / 3.0f;
-                    rotationRotationZ = 0.0f;
+                    rotationZ = 0.0f;
+                    rotationX = PI / 3.0f;
+                    rotationY = 0.0f;
                 }
-                else if (avatarDirecion == new Vector2(-1.0f, 1.0f))
+                else if (avatarDireccion == new Vector2(-1.0f, 1.0f))
                 {
-                    rotationRotationY = PI / 4.0f;
-                    rotationRotationX = PI / 3.0f;
-                    rotationRotationZ = 0.0f;
+                    rotationZ = PI / 4.0f;
+                    rotationX = PI / 3.0f;
+                    rotationY = 0.0f;
                 }
-                else if (avatarDirecion == new Vector2(-1.0f, 0.0f))
+                else if (avatarDireccion == new Vector2(-1.0f, 0.0f))
                 {
                     // Side directions tilt a full PI/2 on X and add a ±PI/6 turn. (1,0) mirrors
                     // this with -PI/6.
-                    rotationRotationY = PI / 2.0f;
-                    rotationRotationX = PI / 2.0f;
-                    rotationRotationZ = PI / 6.0f;
+                    rotationZ = PI / 2.0f;
+                    rotationX = PI / 2.0f;
+                    rotationY = PI / 6.0f;
                 }
-                else if (avatarDirecion == new Vector2(-1.0f, -1.0f))
+                else if (avatarDireccion == new Vector2(-1.0f, -1.0f))
                 {
                     // Directions with a negative Y tilt by PI - PI/3 = 2PI/3 instead of PI/3.
-                    rotationRotationY = PI - PI / 4.0f;
-                    rotationRotationX = PI - PI / 3.0f;
-                    rotationRotationZ = 0.0f;
+                    rotationZ = PI - PI / 4.0f;
+                    rotationX = PI - PI / 3.0f;
+                    rotationY = 0.0f;
                 }
-                else if (avatarDirecion == new Vector2(0.0f, -1.0f))
+                else if (avatarDireccion == new Vector2(0.0f, -1.0f))
                 {
-                    rotationRotationY = PI;
-                    rotationRotationX = PI - PI / 3.0f;
-                    rotationRotationZ = 0.0f;
+                    rotationZ = PI;
+                    rotationX = PI - PI / 3.0f;
+                    rotationY = 0.0f;
                 }
-                else if (avatarDirecion == new Vector2(1.0f, -1.0f))
+                else if (avatarDireccion == new Vector2(1.0f, -1.0f))
                 {
-                    rotationRotationY = PI + PI / 4.0f;
-                    rotationRotationX = PI - PI / 3.0f;
-                    rotationRotationZ = 0.0f;
+                    rotationZ = PI + PI / 4.0f;
+                    rotationX = PI - PI / 3.0f;
+                    rotationY = 0.0f;
                 }
-                else if (avatarDirecion == new Vector2(1.0f, 0.0f))
+                else if (avatarDireccion == new Vector2(1.0f, 0.0f))
                 {
-                    rotationRotationY = PI + PI / 2.0f;
-                    rotationRotationX = PI / 2.0f;
-                    rotationRotationZ = -PI / 6.0f;
+                    rotationZ = PI + PI / 2.0f;
+                    rotationX = PI / 2.0f;
+                    rotationY = -PI / 6.0f;
                 }
-                else if (avatarDirecion == new Vector2(1.0f, 1.0f))
+                else if (avatarDireccion == new Vector2(1.0f, 1.0f))
                 {
-                    rotationRotationY = 2.0f * PI - PI / 4.0f;
-                    rotationRotationX = PI / 3.0f;
-                    rotationRotationZ = 0.0f;
+                    rotationZ = 2.0f * PI - PI / 4.0f;
+                    rotationX = PI / 3.0f;
+                    rotationY = 0.0f;
                 }
                 else if (enMenu)
                 {
-                    rotationRotationY = 0.0f;
-                    rotationRotationX = 0.0f;
-                    rotationRotationZ = PI;
+                    rotationZ = 0.0f;
+                    rotationX = 0.0f;
+                    rotationY = PI;
                 }
                 else
                 {
-                    rotationRotationY = 0.0f;
-                    rotationRotationX = 0.0f;
-                    rotationRotationZ = 0.0f;
+                    rotationZ = 0.0f;
+                    rotationX = 0.0f;
+                    rotationY = 0.0f;
                 }
 
                 // XNA multiplies row vectors, so scale applies first and translation last.
-                // rotationRotationZ feeds the Y-axis rotation and rotationRotationY the Z-axis
-                // one, so the names do not match the axes they turn.
-                avatarRenderer.World = Matrix.CreateScale(avatarScale) /*rotación básica para orientar el modelo hacia la cámara durante la presentación*/ *Matrix.CreateRotationX(rotationRotationX)/*rotación del avatar en el menú*/ *Matrix.CreateRotationY(rotationRotationZ) * Matrix.CreateRotationZ(rotationRotationY) *Matrix.CreateTranslation(avatarPosition);
+                avatarRenderer.World = Matrix.CreateScale(avatarScale) /*rotación básica para orientar el modelo hacia la cámara durante la presentación*/ *Matrix.CreateRotationX(rotationX)/*rotación del avatar en el menú*/ *Matrix.CreateRotationY(rotationY) * Matrix.CreateRotationZ(rotationZ) *Matrix.CreateTranslation(avatarPosition);
 
                 avatarRenderer.View = dBase.SceneManager3D.ActualCamera.View;
                 avatarRenderer.Projection = dBase.SceneManager3D.ActualCamera.Projection;

@@ -25,7 +25,7 @@ public class cBasic2DObject : cMovable2D
 	private Vector2 positionOffset;
 	private Vector2 actualPosition2D;
 	private Vector2 cameraPosition;
-	private float x, y;
+	private float cameraDivisorX, cameraDivisorY;
 	
 	public cBasic2DObject(	cBase baseVariable, 
 	                      	string name, 
@@ -139,10 +139,10 @@ public class cBasic2DObject : cMovable2D
 			
 			if(relativeToCamera) 
 			{
-				x = 1.5f * dBase.Basics.ResolutionAspectRation;
-				y = 1.5f;
+				cameraDivisorX = 1.5f * dBase.Basics.ResolutionAspectRatio;
+				cameraDivisorY = 1.5f;
 				cameraPosition = new Vector2(dBase.SceneManager3D.ActualCamera.Position.X + 512, dBase.SceneManager3D.ActualCamera.Position.Y + 384);
-				cameraPosition = new Vector2(cameraPosition.X / x, cameraPosition.Y / y);								
+				cameraPosition = new Vector2(cameraPosition.X / cameraDivisorX, cameraPosition.Y / cameraDivisorY);								
 				actualPosition2D -= cameraPosition;
 			}
 			

@@ -114,7 +114,7 @@ public class cBasics
         }
     }
 
-    public float ResolutionAspectRation { get { return RealResolution.X / RealResolution.Y; } }
+    public float ResolutionAspectRatio { get { return RealResolution.X / RealResolution.Y; } }
 
     #endregion
 

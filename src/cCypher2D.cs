@@ -10,7 +10,7 @@ public class cCypher2D
     private cBasic2DObject[] digits;
 
     private string style;
-    private int value;
+    private int currentValue;
     private int maxValue;
 
     private Vector2 position2D;
@@ -19,7 +19,7 @@ public class cCypher2D
     public cCypher2D(cBase b, Vector2 position, Vector2 scale, int numDigits, int RQG)
     {
         style = "60_blanco";
-        value = 0;
+        currentValue = 0;
         position2D = position;
         scale2D = scale;
 
@@ -43,9 +43,9 @@ public class cCypher2D
     /// </summary>
     public void SetValue(int value)
     {
-        this.value = MathHelper.Clamp(value, 0, maxValue);
+        this.currentValue = MathHelper.Clamp(value, 0, maxValue);
 
-        string text = this.value.ToString();
+        string text = this.currentValue.ToString();
         int blanks = digits.Length - text.Length;
 
         for (int i = 0; i < digits.Length; i++)
@@ -67,7 +67,7 @@ public class cCypher2D
     public void SetFontStyle(string style)
     {
         this.style = style;
-        SetValue(value);
+        SetValue(currentValue);
     }
 
     public float Fading

@@ -113,17 +113,17 @@ public class cDefFantasmas
 {
     public int numFantasmasAzules;
     public int numFantasmasGordos;
-    public int numFantasmaskamikazes;
+    public int numFantasmasKamikazes;
     public int numFantasmasRojos;
     public int numFantasmasToxicos;
     public int numFantasmasVerdes;
     public int numFantasmasZombies;
 
-    public cDefFantasmas(int numFantasmasAzules, int numFantasmasGordos, int numFantasmaskamikazes, int numFantasmasRojos, int numFantasmasToxicos, int numFantasmasVerdes, int numFantasmasZombies)
+    public cDefFantasmas(int numFantasmasAzules, int numFantasmasGordos, int numFantasmasKamikazes, int numFantasmasRojos, int numFantasmasToxicos, int numFantasmasVerdes, int numFantasmasZombies)
     {
         this.numFantasmasAzules = numFantasmasAzules;
         this.numFantasmasGordos = numFantasmasGordos;
-        this.numFantasmaskamikazes = numFantasmaskamikazes;
+        this.numFantasmasKamikazes = numFantasmasKamikazes;
         this.numFantasmasRojos = numFantasmasRojos;
         this.numFantasmasToxicos = numFantasmasToxicos;
         this.numFantasmasVerdes = numFantasmasVerdes;

@@ -9,39 +9,39 @@ public class cFantasma2D : cAnimation2D {
     animLimits animacionMovimientoMuertoNormal = new animLimits(0, 10, 20);
     animLimits animacionMovimientoMuertoComoZombie = new animLimits(11, 11, 1);
 
-    animLimits animacionMovimimientoAzul = new animLimits(0, 10, 20);
+    animLimits animacionMovimientoAzul = new animLimits(0, 10, 20);
     animLimits animacionAtacandoAzul = new animLimits(11, 21, 20);
     animLimits animacionMuriendoAzul = new animLimits(22, 32, 20);
 
-    animLimits animacionMovimimientoRojo = new animLimits(0, 10, 20);
+    animLimits animacionMovimientoRojo = new animLimits(0, 10, 20);
     animLimits animacionAtacandoRojo = new animLimits(11, 21, 20);
     animLimits animacionMuriendoRojo = new animLimits(22, 32, 20);
 
-    animLimits animacionMovimimientoVerde = new animLimits(0, 10, 20);
+    animLimits animacionMovimientoVerde = new animLimits(0, 10, 20);
     animLimits animacionAtacandoVerde = new animLimits(11, 21, 20);
     animLimits animacionMuriendoVerde = new animLimits(22, 32, 10);
 
-    animLimits animacionMovimimientoKamikaze = new animLimits(0, 10, 20);
+    animLimits animacionMovimientoKamikaze = new animLimits(0, 10, 20);
     animLimits animacionAtacandoKamikaze = new animLimits(11, 20, 20);
     animLimits animacionMuriendoKamikaze = new animLimits(21, 29, 20);
 
-    animLimits animacionMovimimientoGordo = new animLimits(0, 10, 20);
+    animLimits animacionMovimientoGordo = new animLimits(0, 10, 20);
     animLimits animacionAtacandoGordo = new animLimits(11, 21, 20);
     animLimits animacionMuriendoGordo = new animLimits(22, 32, 10);
 
-    animLimits animacionMovimimientoToxico = new animLimits(0, 10, 20);
+    animLimits animacionMovimientoToxico = new animLimits(0, 10, 20);
     animLimits animacionAtacandoToxico = new animLimits(11, 21, 20);
     animLimits animacionMuriendoToxico = new animLimits(22, 32, 10);
 
-    animLimits animacionMovimimientoZombie1 = new animLimits(0, 11, 20);
+    animLimits animacionMovimientoZombie1 = new animLimits(0, 11, 20);
     animLimits animacionAtacandoZombie1 = new animLimits(12, 21, 20);
     animLimits animacionMuriendoZombie1 = new animLimits(22, 35, 10);
 
-    animLimits animacionMovimimientoZombie2 = new animLimits(0, 11, 20);
+    animLimits animacionMovimientoZombie2 = new animLimits(0, 11, 20);
     animLimits animacionAtacandoZombie2 = new animLimits(12, 21, 20);
     animLimits animacionMuriendoZombie2 = new animLimits(22, 35, 10);
 
-    animLimits animacionMovimimientoZombie3 = new animLimits(0, 11, 20);
+    animLimits animacionMovimientoZombie3 = new animLimits(0, 11, 20);
     animLimits animacionAtacandoZombie3 = new animLimits(12, 21, 20);
     animLimits animacionMuriendoZombie3 = new animLimits(22, 35, 10);
 
@@ -350,23 +350,23 @@ public class cFantasma2D : cAnimation2D {
                     AnimationLimits = animacionMuriendoAzul;
                     manejadorOndasEnergia.NuevaOndaEnergia(position2D, "explosionNuclear");
                     explosionado = true;
-                    bool esMuerteIndignaAzul = false;
+                    bool mostrarPuntosAzul = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaAzul = true;
+                        mostrarPuntosAzul = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 1;
-                    if (esMuerteIndignaAzul) {
+                    if (mostrarPuntosAzul) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "1_punto", cManejadorOnomatopeyas.cSonido.s_1Puntos, 100);
                     }
                     break;
                 case cTipoFantasma.rojo:
                     AnimationLimits = animacionMuriendoRojo;
-                    bool esMuerteIndignaRojo = false;
+                    bool mostrarPuntosRojo = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaRojo = true;
+                        mostrarPuntosRojo = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 10;
-                    if (esMuerteIndignaRojo) {
+                    if (mostrarPuntosRojo) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "10_puntos", cManejadorOnomatopeyas.cSonido.s_10Puntos, 100);
                     }
                     break;
@@ -375,12 +375,12 @@ public class cFantasma2D : cAnimation2D {
                     // Green ghosts may be shrunk when killed; resetting the scale makes the death
                     // animation play at full size.
                     Scale2D = new Vector2(originalScale.X, originalScale.Y);
-                    bool esMuerteIndignaVerde = false;
+                    bool mostrarPuntosVerde = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaVerde = true;
+                        mostrarPuntosVerde = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 5;
-                    if (esMuerteIndignaVerde) {
+                    if (mostrarPuntosVerde) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "5_puntos", cManejadorOnomatopeyas.cSonido.s_5Puntos, 100);
                     }
                     break;
@@ -388,12 +388,12 @@ public class cFantasma2D : cAnimation2D {
                     AnimationLimits = animacionMuriendoKamikaze;
                     this.manejadorOndasEnergia.NuevaOndaEnergia(position2D, "explosionNuclear");
                     explosionado = true;
-                    bool esMuerteIndignaKamikaze = false;
+                    bool mostrarPuntosKamikaze = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaKamikaze = true;
+                        mostrarPuntosKamikaze = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 20;
-                    if (esMuerteIndignaKamikaze) {
+                    if (mostrarPuntosKamikaze) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "20_puntos", cManejadorOnomatopeyas.cSonido.s_20Puntos, 100);
                     }
                     break;
@@ -401,35 +401,35 @@ public class cFantasma2D : cAnimation2D {
                     AnimationLimits = animacionMuriendoGordo;
                     this.manejadorOndasEnergia.NuevaOndaEnergia(position2D, "explosionNuclear", false);
                     explosionado = true;
-                    bool esMuerteIndignaGordo = false;
+                    bool mostrarPuntosGordo = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaGordo = true;
+                        mostrarPuntosGordo = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 25;
-                    if (esMuerteIndignaGordo) {
+                    if (mostrarPuntosGordo) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "25_puntos", cManejadorOnomatopeyas.cSonido.s_25Puntos, 100);
                     }
                     break;
                 case cTipoFantasma.toxico:
                     AnimationLimits = animacionMuriendoToxico;
                     this.manejadorNubesToxicas.NuevaNubeToxica(this.Position2D);
-                    bool esMuerteIndignaToxico = false;
+                    bool mostrarPuntosToxico = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaToxico = true;
+                        mostrarPuntosToxico = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 15;
-                    if (esMuerteIndignaToxico) {
+                    if (mostrarPuntosToxico) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D, "15_puntos", cManejadorOnomatopeyas.cSonido.s_15Puntos, 100);
                     }
                     break;
                 case cTipoFantasma.zombie1:
                     AnimationLimits = animacionMuriendoZombie1;
-                    bool esMuerteIndignaZombie1 = false;
+                    bool mostrarPuntosZombie1 = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaZombie1 = true;
+                        mostrarPuntosZombie1 = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 15;
-                    if (esMuerteIndignaZombie1) {
+                    if (mostrarPuntosZombie1) {
                         // Zombies are drawn 1.5 times larger, so their points popup is raised 500
                         // units to appear above the sprite.
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D + new Vector2(0.0f, 500.0f), "15_puntos", cManejadorOnomatopeyas.cSonido.s_15Puntos, 100);
@@ -437,23 +437,23 @@ public class cFantasma2D : cAnimation2D {
                     break;
                 case cTipoFantasma.zombie2:
                     AnimationLimits = animacionMuriendoZombie2;
-                    bool esMuerteIndignaZombie2 = false;
+                    bool mostrarPuntosZombie2 = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaZombie2 = true;
+                        mostrarPuntosZombie2 = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 15;
-                    if (esMuerteIndignaZombie2) {
+                    if (mostrarPuntosZombie2) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D + new Vector2(0.0f, 500.0f), "15_puntos", cManejadorOnomatopeyas.cSonido.s_15Puntos, 100);
                     }
                     break;
                 case cTipoFantasma.zombie3:
                     AnimationLimits = animacionMuriendoZombie3;
-                    bool esMuerteIndignaZombie3 = false;
+                    bool mostrarPuntosZombie3 = false;
                     if (!this.jugador.MuertoParaPuntuar()) {
-                        esMuerteIndignaZombie3 = true;
+                        mostrarPuntosZombie3 = true;
                     }
                     jugador.PuntosObtenidosEnJuego += 15;
-                    if (esMuerteIndignaZombie3) {
+                    if (mostrarPuntosZombie3) {
                         manejadorOnomatopeyas.NuevaOnomatopeya(position2D + new Vector2(0.0f, 500.0f), "15_puntos", cManejadorOnomatopeyas.cSonido.s_15Puntos, 100);
                     }
                     break;
@@ -986,31 +986,31 @@ public class cFantasma2D : cAnimation2D {
     void ActivarAnimacionFantasma() {
         switch (tipoFantasma) {
             case cTipoFantasma.azul:
-                AnimationLimits = animacionMovimimientoAzul;
+                AnimationLimits = animacionMovimientoAzul;
                 break;
             case cTipoFantasma.rojo:
-                AnimationLimits = animacionMovimimientoRojo;
+                AnimationLimits = animacionMovimientoRojo;
                 break;
             case cTipoFantasma.verde:
-                AnimationLimits = animacionMovimimientoVerde;
+                AnimationLimits = animacionMovimientoVerde;
                 break;
             case cTipoFantasma.kamikaze:
-                AnimationLimits = animacionMovimimientoKamikaze;
+                AnimationLimits = animacionMovimientoKamikaze;
                 break;
             case cTipoFantasma.gordo:
-                AnimationLimits = animacionMovimimientoGordo;
+                AnimationLimits = animacionMovimientoGordo;
                 break;
             case cTipoFantasma.toxico:
-                AnimationLimits = animacionMovimimientoToxico;
+                AnimationLimits = animacionMovimientoToxico;
                 break;
             case cTipoFantasma.zombie1:
-                AnimationLimits = animacionMovimimientoZombie1;
+                AnimationLimits = animacionMovimientoZombie1;
                 break;
             case cTipoFantasma.zombie2:
-                AnimationLimits = animacionMovimimientoZombie2;
+                AnimationLimits = animacionMovimientoZombie2;
                 break;
             case cTipoFantasma.zombie3:
-                AnimationLimits = animacionMovimimientoZombie3;
+                AnimationLimits = animacionMovimientoZombie3;
                 break;
             case cTipoFantasma.muertoNormal:
                 AnimationLimits = animacionMovimientoMuertoNormal;
@@ -1164,31 +1164,31 @@ public class cFantasma2D : cAnimation2D {
                 case cTipoFantasma.inhabilitado:
                     break;
                 case cTipoFantasma.azul:
-                    AnimationLimits = animacionMovimimientoAzul;
+                    AnimationLimits = animacionMovimientoAzul;
                     break;
                 case cTipoFantasma.rojo:
-                    AnimationLimits = animacionMovimimientoRojo;
+                    AnimationLimits = animacionMovimientoRojo;
                     break;
                 case cTipoFantasma.verde:
-                    AnimationLimits = animacionMovimimientoVerde;
+                    AnimationLimits = animacionMovimientoVerde;
                     break;
                 case cTipoFantasma.kamikaze:
-                    AnimationLimits = animacionMovimimientoKamikaze;
+                    AnimationLimits = animacionMovimientoKamikaze;
                     break;
                 case cTipoFantasma.gordo:
-                    AnimationLimits = animacionMovimimientoGordo;
+                    AnimationLimits = animacionMovimientoGordo;
                     break;
                 case cTipoFantasma.toxico:
-                    AnimationLimits = animacionMovimimientoToxico;
+                    AnimationLimits = animacionMovimientoToxico;
                     break;
                 case cTipoFantasma.zombie1:
-                    AnimationLimits = animacionMovimimientoZombie1;
+                    AnimationLimits = animacionMovimientoZombie1;
                     break;
                 case cTipoFantasma.zombie2:
-                    AnimationLimits = animacionMovimimientoZombie2;
+                    AnimationLimits = animacionMovimientoZombie2;
                     break;
                 case cTipoFantasma.zombie3:
-                    AnimationLimits = animacionMovimimientoZombie3;
+                    AnimationLimits = animacionMovimientoZombie3;
                     break;
                 case cTipoFantasma.muertoNormal:
                     AnimationLimits = animacionMovimientoMuertoNormal;
@@ -1228,31 +1228,31 @@ public class cFantasma2D : cAnimation2D {
                 case cTipoFantasma.inhabilitado:
                     break;
                 case cTipoFantasma.azul:
-                    AnimationLimits = animacionMovimimientoAzul;
+                    AnimationLimits = animacionMovimientoAzul;
                     break;
                 case cTipoFantasma.rojo:
-                    AnimationLimits = animacionMovimimientoRojo;
+                    AnimationLimits = animacionMovimientoRojo;
                     break;
                 case cTipoFantasma.verde:
-                    AnimationLimits = animacionMovimimientoVerde;
+                    AnimationLimits = animacionMovimientoVerde;
                     break;
                 case cTipoFantasma.kamikaze:
-                    AnimationLimits = animacionMovimimientoKamikaze;
+                    AnimationLimits = animacionMovimientoKamikaze;
                     break;
                 case cTipoFantasma.gordo:
-                    AnimationLimits = animacionMovimimientoGordo;
+                    AnimationLimits = animacionMovimientoGordo;
                     break;
                 case cTipoFantasma.toxico:
-                    AnimationLimits = animacionMovimimientoToxico;
+                    AnimationLimits = animacionMovimientoToxico;
                     break;
                 case cTipoFantasma.zombie1:
-                    AnimationLimits = animacionMovimimientoZombie1;
+                    AnimationLimits = animacionMovimientoZombie1;
                     break;
                 case cTipoFantasma.zombie2:
-                    AnimationLimits = animacionMovimimientoZombie2;
+                    AnimationLimits = animacionMovimientoZombie2;
                     break;
                 case cTipoFantasma.zombie3:
-                    AnimationLimits = animacionMovimimientoZombie3;
+                    AnimationLimits = animacionMovimientoZombie3;
                     break;
                 case cTipoFantasma.muertoNormal:
                     AnimationLimits = animacionMovimientoMuertoNormal;

@@ -370,35 +370,32 @@ public class cGenericMovable
     {
         set
         {
-            // 2π in radians.
-            float caracolPI = 6.2831855f;
-
             rotation = value;
             // Wrapping keeps the overshoot: a negative angle gains 2π and anything past 2π loses
             // it. Example: -0.1 becomes 6.183.
             if (rotation.X < 0)
             {
-                rotation.X += caracolPI;
+                rotation.X += MathHelper.TwoPi;
             }
             if (rotation.Y < 0)
             {
-                rotation.Y += caracolPI;
+                rotation.Y += MathHelper.TwoPi;
             }
             if (rotation.Z < 0)
             {
-                rotation.Z += caracolPI;
+                rotation.Z += MathHelper.TwoPi;
             }
-            if (rotation.X > caracolPI)
+            if (rotation.X > MathHelper.TwoPi)
             {
-                rotation.X -= caracolPI;
+                rotation.X -= MathHelper.TwoPi;
             }
-            if (rotation.Y > caracolPI)
+            if (rotation.Y > MathHelper.TwoPi)
             {
-                rotation.Y -= caracolPI;
+                rotation.Y -= MathHelper.TwoPi;
             }
-            if (rotation.Z > caracolPI)
+            if (rotation.Z > MathHelper.TwoPi)
             {
-                rotation.Z -= caracolPI;
+                rotation.Z -= MathHelper.TwoPi;
             }
 
             updateNeeded = true;

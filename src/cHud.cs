@@ -16,7 +16,7 @@ public class cHud
     private cBasic2DObject capaNocturna;
 
    
-    private bool capaNocurnaActiva;
+    private bool capaNocturnaActiva;
     private cTimer temporizadorLuzForzada;
 
     private cCypher2D marcadorNumeroVidasPlayers;
@@ -66,19 +66,19 @@ public class cHud
         this.itemCapturado = new cBasic2DObject(dBase, "invisible", cGenericMovable.POSICIONATOMARPORCULO2D, new Vector2(60, 60), 31, true);
 
 
-        Vector2 dimensionesBarraComburstible = new Vector2(120, 30);
+        Vector2 dimensionesBarraCombustible = new Vector2(120, 30);
         Vector2 dimensionesSimboloBarra = new Vector2(40, 40);
 
         this.barraRayo_simbolo = new cBasic2DObject(dBase, "guiRayo_rojo", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesSimboloBarra, 30, true);
-        this.barraRayo_pila = new cBasic2DObject(dBase, "hud_pila", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesBarraComburstible, 31, true);
+        this.barraRayo_pila = new cBasic2DObject(dBase, "hud_pila", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesBarraCombustible, 31, true);
         this.barraRayo_relleno = new cBasic2DObject(dBase, "hud_barraPoder_rojo", cGenericMovable.POSICIONATOMARPORCULO2D, new Vector2(100, 40), 30, true);
 
         this.barraVida_simbolo = new cBasic2DObject(dBase, "simboloBarraEnergia", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesSimboloBarra, 30, true);
-        this.barraVida_pila = new cBasic2DObject(dBase, "hud_pila", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesBarraComburstible, 31, true);
+        this.barraVida_pila = new cBasic2DObject(dBase, "hud_pila", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesBarraCombustible, 31, true);
         this.barraVida_relleno = new cBasic2DObject(dBase, "hud_barraPoder_estandar", cGenericMovable.POSICIONATOMARPORCULO2D, new Vector2(100, 40), 30, true);
 
         this.barraResistencia_simbolo = new cBasic2DObject(dBase, "indicadorCorredor", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesSimboloBarra, 30, true);
-        this.barraResistencia_pila = new cBasic2DObject(dBase, "hud_pila", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesBarraComburstible, 31, true);
+        this.barraResistencia_pila = new cBasic2DObject(dBase, "hud_pila", cGenericMovable.POSICIONATOMARPORCULO2D, dimensionesBarraCombustible, 31, true);
         this.barraResistencia_relleno = new cBasic2DObject(dBase, "hud_barraPoder_estandar", cGenericMovable.POSICIONATOMARPORCULO2D, new Vector2(100, 40), 30, true);
 
         this.miniPlayer = new cBasic2DObject(dBase, "cabezaPersonajeRadar", cGenericMovable.POSICIONATOMARPORCULO2D, new Vector2(20, 20), 8901, true);
@@ -182,7 +182,7 @@ public class cHud
 
     public void ActivarCapaNocturna()
     {
-        this.capaNocurnaActiva = true;
+        this.capaNocturnaActiva = true;
 
         // A minimum of 0 lets forced light lift the overlay fully unless ForzarLuz passes another
         // value.
@@ -194,7 +194,7 @@ public class cHud
 
     public void DesactivarCapaNocturna()
     {
-        this.capaNocurnaActiva = false;
+        this.capaNocturnaActiva = false;
         this.capaNocturna.Fading = 0.0f;
         this.valorCapaNocturna = 0.0f;
         this.valorMinimoCapaNocturna = 0.0f;
@@ -245,17 +245,17 @@ public class cHud
         }
     }
 
-    public void ForzarLuz(bool forzarTotal, float v, float t)
+    public void ForzarLuz(bool forzarTotal, float valorMinimo, float tiempo)
     {
         // Has no effect while the night layer is off.
-        if (this.capaNocurnaActiva == true)
+        if (this.capaNocturnaActiva == true)
         {
             if (forzarTotal == true)
             {
 
                 // Full forcing always overrides the minimum, even while an earlier forcing is
                 // still timing.
-                this.valorMinimoCapaNocturna = v;
+                this.valorMinimoCapaNocturna = valorMinimo;
 
             }
             else
@@ -264,13 +264,13 @@ public class cHud
                 if (this.temporizadorLuzForzada.GetZero() == true)
                 {
 
-                    this.valorMinimoCapaNocturna = v;
+                    this.valorMinimoCapaNocturna = valorMinimo;
                 }
             }
 
-            // The timer restarts at t in both branches, so a partial call can prolong a running
+            // The timer restarts at tiempo in both branches, so a partial call can prolong a running
             // forcing while keeping its earlier minimum.
-            this.temporizadorLuzForzada.ActualTime = t;
+            this.temporizadorLuzForzada.ActualTime = tiempo;
         }
     }
 
@@ -366,7 +366,7 @@ public class cHud
             this.miniPlayer.DecrementarFading(this.dBase.FSpeed);
         }
 
-        if (this.capaNocurnaActiva == true)
+        if (this.capaNocturnaActiva == true)
         {
             // While the forced-light timer is still running, or while not active, the overlay is
             // held at the minimum level instead of easing toward the night level.

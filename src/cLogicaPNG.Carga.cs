@@ -620,7 +620,7 @@ public partial class cLogicaPNG {
             // 161.
             for (int i = limits.X; i < limits.Y + 1; ++i) {
                 if (jumpCounter == 0) {
-                    string auxAnimationName = animationName + "_" + dBase.Utils.GetAnimationSufix(i);
+                    string auxAnimationName = animationName + "_" + dBase.Utils.GetAnimationSuffix(i);
                     dBase.TextureDictionary.Add(auxAnimationName, dBase.Utils.LoadTextureByNameAndSpriteSheetInDictionary(auxAnimationName, ss));
                 }
                 jumpCounter++;
@@ -714,7 +714,7 @@ public partial class cLogicaPNG {
 
         #region Fantasmas Kamikaze
 
-        for (int i = 0; i < listaDefinicionNivelesActual[nivelJuego].defFantasmas.numFantasmaskamikazes; ++i) {
+        for (int i = 0; i < listaDefinicionNivelesActual[nivelJuego].defFantasmas.numFantasmasKamikazes; ++i) {
             fantasmaList[contFantasmasActual].SetTipoFantasma(cFantasma2D.cTipoFantasma.kamikaze);
             contFantasmasActual++;
         }

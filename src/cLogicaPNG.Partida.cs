@@ -26,7 +26,7 @@ public partial class cLogicaPNG
             nSTotalFantasmasBarrera = 0;
             nSTotalFantasmasBarrera += listaDefinicionNivelesStoryMode[i].defFantasmas.numFantasmasAzules;
             nSTotalFantasmasBarrera += listaDefinicionNivelesStoryMode[i].defFantasmas.numFantasmasGordos;
-            nSTotalFantasmasBarrera += listaDefinicionNivelesStoryMode[i].defFantasmas.numFantasmaskamikazes;
+            nSTotalFantasmasBarrera += listaDefinicionNivelesStoryMode[i].defFantasmas.numFantasmasKamikazes;
             nSTotalFantasmasBarrera += listaDefinicionNivelesStoryMode[i].defFantasmas.numFantasmasRojos;
             nSTotalFantasmasBarrera += listaDefinicionNivelesStoryMode[i].defFantasmas.numFantasmasToxicos;
             nSTotalFantasmasBarrera += listaDefinicionNivelesStoryMode[i].defFantasmas.numFantasmasVerdes;
@@ -46,7 +46,7 @@ public partial class cLogicaPNG
             nSTotalFantasmasSurvivor = 0;
             nSTotalFantasmasSurvivor += listaDefinicionNivelesSurvivor[i].defFantasmas.numFantasmasAzules;
             nSTotalFantasmasSurvivor += listaDefinicionNivelesSurvivor[i].defFantasmas.numFantasmasGordos;
-            nSTotalFantasmasSurvivor += listaDefinicionNivelesSurvivor[i].defFantasmas.numFantasmaskamikazes;
+            nSTotalFantasmasSurvivor += listaDefinicionNivelesSurvivor[i].defFantasmas.numFantasmasKamikazes;
             nSTotalFantasmasSurvivor += listaDefinicionNivelesSurvivor[i].defFantasmas.numFantasmasRojos;
             nSTotalFantasmasSurvivor += listaDefinicionNivelesSurvivor[i].defFantasmas.numFantasmasToxicos;
             nSTotalFantasmasSurvivor += listaDefinicionNivelesSurvivor[i].defFantasmas.numFantasmasVerdes;

@@ -27,7 +27,7 @@ public class cObject2D : cObject
         Entity.Textured = true;
         Entity.ManualTexture = true;
         Entity.SimplePlane = true;
-        Entity.AlphaON = alpha;
+        Entity.Alpha = alpha;
         Entity.RQG = RQG;
 
         // Both plane meshes are loaded once, so SetNormalModel and SetInverseModel only swap

@@ -1060,7 +1060,7 @@ public class cPlayer : cAnimation2D
 
     private void ActualizarAvatarYSombra()
     {
-        dBase.manejadorAvatarJuego.avatarDirecion = UltimaDireccionValidaPersonaje;
+        dBase.manejadorAvatarJuego.avatarDireccion = UltimaDireccionValidaPersonaje;
         dBase.manejadorAvatarJuego.avatarPosition2D = Position2D + offsetAvatar;
         dBase.manejadorAvatarJuego.RQG = RQG;
         // With the 3D avatar shown, the sprite is hidden and a shadow is drawn one level below the

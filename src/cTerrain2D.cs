@@ -201,11 +201,11 @@ public class cTerrain2D : cFondo2D
     /// <summary>
     /// Tries to place scenery object actualElementIndex at mask pixel (i, j). The pixel's green
     /// channel must equal colorComp, the spot must be at least 240 units from every machine part
-    /// and at X 3000 or less, and the spacing counter must have passed maxSpaciate. Only every
-    /// (maxSpaciate+1)th matching pixel is used, so the layout thins along the scan order. The
+    /// and at X 3000 or less, and the spacing counter must have passed espaciadoMaximo. Only every
+    /// (espaciadoMaximo+1)th matching pixel is used, so the layout thins along the scan order. The
     /// addColision argument is not read here.
     /// </summary>
-    private bool Positionate(int actualElementIndex, int colorComp, ref int actualSpaciate, int maxSpaciate, int i, int j, bool addColision)
+    private bool Positionate(int actualElementIndex, int colorComp, ref int espaciadoActual, int espaciadoMaximo, int i, int j, bool addColision)
     {
         if (mascaraPosicionamientoArray[i, j].G == colorComp)
         {
@@ -246,12 +246,12 @@ public class cTerrain2D : cFondo2D
             }
 
             // The counter only advances on pixels that passed every exclusion test.
-            actualSpaciate++;
+            espaciadoActual++;
             // The last pool slot is never filled by placement, so at most MAX_DECO_OBJECTS - 1
             // objects are placed.
-            if ((actualElementIndex < (MAX_DECO_OBJECTS - 1)) && (actualSpaciate > maxSpaciate))
+            if ((actualElementIndex < (MAX_DECO_OBJECTS - 1)) && (espaciadoActual > espaciadoMaximo))
 	        {
-                actualSpaciate = 0;
+                espaciadoActual = 0;
                 decoObjectList[actualElementIndex].Position2D = posicionParaDecoElement;
                 decoObjectList[actualElementIndex].Fading = 1;
             }

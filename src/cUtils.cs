@@ -31,7 +31,7 @@ public class cUtils
     /// <param name="i">Referencia [0..9999]</param>
     /// <returns>EL sufijo</returns>
 
-    public string GetAnimationSufix(int i)
+    public string GetAnimationSuffix(int i)
     {
         if (i < 10)
             return "000" + i.ToString();
@@ -141,7 +141,7 @@ public class cUtils
     }
 
     public bool IsColorInCoordsInTexture(Vector4 color, Vector2 position,
-        string textureName, Vector2 esceneExtraSize)
+        string textureName, Vector2 sceneExtraSize)
     {
         return false;
     }

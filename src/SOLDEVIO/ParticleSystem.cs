@@ -145,7 +145,7 @@ namespace SOLDEVIO
         protected virtual void InitializeParticle(Particle p, Vector2 where)
         {
             // Pos Dir/Vel.
-            Vector2 star = PickRandomDirection();
+            Vector2 direction = PickRandomDirection();
             float velocity = RandomBetween(minInitialSpeed, maxInitialSpeed);
 
             // vel increase Acc.
@@ -161,7 +161,7 @@ namespace SOLDEVIO
             float rotationSpeed = RandomBetween(minRotationSpeed, maxRotationSpeed);
 
             // Velocity and acceleration share one direction, so particles move in straight lines.
-            p.Initialize(where, velocity * star, acceleration * star, lifetime, scale, rotationSpeed);
+            p.Initialize(where, velocity * direction, acceleration * direction, lifetime, scale, rotationSpeed);
         }
 
         /// <summary>

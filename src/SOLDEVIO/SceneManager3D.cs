@@ -79,7 +79,7 @@ namespace SOLDEVIO
         /// <summary>
         /// Lanza la ordenacion de los movables por RQG en caso de que toque ordenarlos.
         /// </summary>
-        public void ComprobeRQGOrderingTime()
+        public void CheckRQGOrderingTime()
         {
             if (RQGOrderTimer.GetZero())
             {
@@ -315,7 +315,7 @@ namespace SOLDEVIO
         {
             CalculateInheritance();
 
-            ComprobeRQGOrderingTime();
+            CheckRQGOrderingTime();
 
             OrderMovableListByRQG();
         }

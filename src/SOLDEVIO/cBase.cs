@@ -174,10 +174,6 @@ namespace SOLDEVIO
             int resolucionX = 1280;
             int resolucionY = 720;
 
-
-            resolucionX = 1280;
-            resolucionY = 720;
-
             // The preferred sizes and the full-screen flag only take effect when ApplyChanges
             // runs, so they must be set before it.
             dGraphicsDeviceManager.IsFullScreen = false; // en el PC, una ventana de 1280x720

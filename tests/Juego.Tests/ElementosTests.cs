@@ -55,7 +55,7 @@ public class ElementosTests
         Assert.True(juego.PasoHasta(() => juego.EstadoLogico == "updating" && juego.EstadoMenu == "jugar"));
     }
 
-    // J13/J14: the blue ray (X) held on a blue ghost swells it until it pops: +1 point and its word.
+    // The blue ray (X) held on a blue ghost swells it until it pops: +1 point and its word.
     [Fact]
     public void ElRayoAzulRevientaAlFantasmaAzulYDaSuPuntoYSuPalabra()
     {
@@ -78,7 +78,7 @@ public class ElementosTests
         }
     }
 
-    // J13: the ray takes the nearest ghost in its cone, not the first in the list; let go, a swollen
+    // The ray takes the nearest ghost in its cone, not the first in the list; let go, a swollen
     // ghost shrinks back to exactly its own size, so it can bite again.
     [Fact]
     public void ElRayoTomaAlMasCercanoYAlSoltarloVuelveASuTamano()
@@ -108,7 +108,7 @@ public class ElementosTests
         }
     }
 
-    // J12: a player who walked onto the ghost machine and stands still there bounces back the way he came.
+    // A player who walked onto the ghost machine and stands still there bounces back the way he came.
     [Fact]
     public void QuietoSobreLaMaquinaReboteHaciaDondeVino()
     {
@@ -126,7 +126,7 @@ public class ElementosTests
         }
     }
 
-    // J15: three kills inside one half-second reading add the combo bonus and show "combo".
+    // Three kills inside one half-second reading add the combo bonus and show "combo".
     [Fact]
     public void TresMuertesEnMedioSegundoDanElCombo()
     {
@@ -145,7 +145,7 @@ public class ElementosTests
         }
     }
 
-    // J16: walking onto the clock adds 10 s to the level timer; onto the extra life adds a life.
+    // Walking onto the clock adds 10 s to the level timer; onto the extra life adds a life.
     [Fact]
     public void PisarElRelojYLaVidaExtraAplicaSusEfectos()
     {
@@ -174,7 +174,7 @@ public class ElementosTests
         }
     }
 
-    // J25: a wave near an inner ghost kills it; the last one wins and blows the saucer up; off in other levels.
+    // A wave near an inner ghost kills it; the last one wins and blows the saucer up; off in other levels.
     [Fact]
     public void LasOndasMatanLosFantasmasDelJefeUnoAUnoYElUltimoGanaElNivel()
     {
@@ -204,7 +204,7 @@ public class ElementosTests
         }
     }
 
-    // J26 meteors: in a meteor level the meteors fall, and one that lands makes an energy wave there.
+    // Meteors: in a meteor level the meteors fall, and one that lands makes an energy wave there.
     [Fact]
     public void EnNivelDeMeteoritosCaenYAlAterrizarHacenUnaOnda()
     {
@@ -222,7 +222,7 @@ public class ElementosTests
         }
     }
 
-    // J26 toxic clouds: a toxic ghost's death leaves a cloud that takes 5/N life every 0.5 s, only inside it.
+    // Toxic clouds: a toxic ghost's death leaves a cloud that takes 5/N life every 0.5 s, only inside it.
     [Fact]
     public void LaNubeDelFantasmaToxicoQuitaVidaSoloDentro()
     {
@@ -245,7 +245,7 @@ public class ElementosTests
         }
     }
 
-    // J26 night: a night level turns on the HUD's night layer; the next, day level turns it off.
+    // Night: a night level turns on the HUD's night layer; the next, day level turns it off.
     [Fact]
     public void LaCapaNocturnaSoloEnNivelesDeNoche()
     {

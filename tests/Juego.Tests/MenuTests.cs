@@ -18,7 +18,7 @@ public class MenuTests
         Assert.Equal(textura, Tablero(juego));
     }
 
-    // J4 main menu and J11 exit.
+    // Main menu and exit.
     [Fact]
     public void ElMenuRecorreSusEntradasYSalirTerminaElJuego()
     {
@@ -39,7 +39,7 @@ public class MenuTests
         }
     }
 
-    // J5 difficulty choice.
+    // Difficulty choice.
     [Fact]
     public void LaDificultadCambiaEntreUnoYCincoConSuTablero()
     {
@@ -62,7 +62,7 @@ public class MenuTests
         }
     }
 
-    // J6 help screens.
+    // Help screens.
     [Fact]
     public void LaAyudaPasaSusNuevePaginasYVuelveAlMenu()
     {
@@ -88,7 +88,7 @@ public class MenuTests
         }
     }
 
-    // J7 high-score table.
+    // High-score table.
     [Fact]
     public void LosHighscoresMuestranCincoFilasDeCadaModo()
     {
@@ -128,7 +128,7 @@ public class MenuTests
         return texto;
     }
 
-    // J8 story mode in the trial (J27 locked story).
+    // Story mode in the trial (locked story).
     [Fact]
     public void LaHistoriaEnLaDemoAvisaYSeQuedaEnElMenu()
     {
@@ -143,7 +143,7 @@ public class MenuTests
         }
     }
 
-    // J27 trial purchase through the marketplace.
+    // Trial purchase through the marketplace.
     [Fact]
     public void BackEnLaDemoPideElMarketplaceYSigueEnDemo()
     {
@@ -160,7 +160,7 @@ public class MenuTests
         }
     }
 
-    // J27 rules: the trial timer ends the game; a purchase appends the full levels once.
+    // Rules: the trial timer ends the game; a purchase appends the full levels once.
     [Fact]
     public void LaDemoTerminaConSuTiempoYLaCompraCargaLosNivelesUnaVez()
     {

@@ -63,7 +63,7 @@ public class PartidaTests
         juego.EsperarMenu();
     }
 
-    // J8, J12: A on "iniciar" (paid) -> level 0's card, which waits for B -> play.
+    // A on "iniciar" (paid) -> level 0's card, which waits for B -> play.
     [Fact]
     public void HistoriaEmpiezaEnElNivel0TrasLaTarjeta()
     {
@@ -88,7 +88,7 @@ public class PartidaTests
         }
     }
 
-    // J9, J17: survivor's card (type 2) -> play with ghosts and a running timer -> Good Job when it ends.
+    // Survivor's card (type 2) -> play with ghosts and a running timer -> Good Job when it ends.
     [Fact]
     public void SurvivorSeGanaAlAcabarElTiempo()
     {
@@ -111,7 +111,7 @@ public class PartidaTests
         }
     }
 
-    // J24, J28: Start pauses and stops the world, B resumes, Start in the pause goes to the menu; music follows.
+    // Start pauses and stops the world, B resumes, Start in the pause goes to the menu; music follows.
     [Fact]
     public void PausaDetieneElMundoYStartVuelveAlMenu()
     {
@@ -139,7 +139,7 @@ public class PartidaTests
         }
     }
 
-    // J19: a won level shows Good Job, then nivelJuego+1 with full life through the next card.
+    // A won level shows Good Job, then nivelJuego+1 with full life through the next card.
     [Fact]
     public void NivelSuperadoPasaAlSiguienteTrasLaTarjeta()
     {
@@ -164,7 +164,7 @@ public class PartidaTests
         }
     }
 
-    // J20, J22: death in story level 0 retries for free; from level 7 the last life goes and game over shows, A -> menu.
+    // Death in story level 0 retries for free; from level 7 the last life goes and game over shows, A -> menu.
     [Fact]
     public void MorirReintentaYSinVidasAcabaEnGameOver()
     {
@@ -190,7 +190,7 @@ public class PartidaTests
         }
     }
 
-    // J23: past the last level -> finalHistoria, the demo screen in the trial and the full one once paid; A -> menu.
+    // Past the last level -> finalHistoria, the demo screen in the trial and the full one once paid; A -> menu.
     [Fact]
     public void PasadoElUltimoNivelLlegaElFinal()
     {
@@ -213,7 +213,7 @@ public class PartidaTests
         }
     }
 
-    // J10: after a passed level, B on the menu resumes its level, difficulty, points and lives.
+    // After a passed level, B on the menu resumes its level, difficulty, points and lives.
     [Fact]
     public void VolverAPartidaRecuperaNivelDificultadPuntosYVidas()
     {
@@ -244,7 +244,7 @@ public class PartidaTests
         }
     }
 
-    // J21: in survivor play every ghost comes back when the 15 s wave countdown ends.
+    // In survivor play every ghost comes back when the 15 s wave countdown ends.
     [Fact]
     public void SurvivorResucitaLosFantasmasCada15Segundos()
     {

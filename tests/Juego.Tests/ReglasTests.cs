@@ -45,7 +45,7 @@ public class ReglasTests
         }
     }
 
-    // Guards every countdown: seconds go down by FSpeed and stop at exactly 0 (cPlayer.cs:948 compares == 0).
+    // Guards every countdown: seconds go down by FSpeed and stop at exactly 0 (cPlayer compares the force-field and flame timers == 0 when running).
     [Fact]
     public void ElTemporizadorBajaPorFSpeedYSeQuedaEnCeroExacto()
     {
@@ -249,7 +249,7 @@ public class ReglasTests
             {
                 cDefFantasmas f = nivel.defFantasmas;
                 cDefItems i = nivel.defItems;
-                Assert.InRange(f.numFantasmasAzules + f.numFantasmasGordos + f.numFantasmaskamikazes + f.numFantasmasRojos
+                Assert.InRange(f.numFantasmasAzules + f.numFantasmasGordos + f.numFantasmasKamikazes + f.numFantasmasRojos
                     + f.numFantasmasToxicos + f.numFantasmasVerdes + f.numFantasmasZombies, 1, fantasmas);
                 Assert.InRange(i.campoFuerza + i.llamaPoder + i.manzanaVidaParcial + i.manzanaVidaTotal + i.mataFantasmas
                     + i.reloj + i.vidaExtra, 0, items);

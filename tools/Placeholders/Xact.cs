@@ -33,7 +33,7 @@ public static class Xact
     private static void EscribirXgs(string fichero)
     {
         const int CATEGORIAS = 77;               // fin de la cabecera
-        const int NOMBRES_CATEGORIAS = 77 + 10;   // tras la unica categoria
+        const int NOMBRES_CATEGORIAS = CATEGORIAS + 10;   // tras la unica categoria
 
         using (BinaryWriter w = new BinaryWriter(File.Create(fichero)))
         {
